@@ -1,0 +1,9 @@
+namespace IxroLix.Hardware
+{
+    /// <summary>
+    /// Declares no members and carries no state of its own.
+    /// </summary>
+    public class AmplifierMessageBase
+    {
+    }
+}

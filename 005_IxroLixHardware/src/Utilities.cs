@@ -1,0 +1,21 @@
+namespace IxroLix.Hardware
+{
+    public static class Utilities
+    {
+        public static int CombineLowHighByte(byte LowByte, byte HighByte)
+        {
+            int retVal;
+
+            retVal = HighByte;
+            // The high byte fills bits 8-15, so low 0x34 with high 0x12 gives 0x1234.
+            retVal = (retVal << 8) | LowByte;
+
+            return retVal;
+        }
+
+        public static double KelvinToCelsius(int Kelvin)
+        {
+            return (double)Kelvin-273.15;
+        }
+    }
+}
