@@ -34,20 +34,21 @@ namespace IxroLix.Hardware
     #region Constructor
 
     /// <summary>
-    /// Only VELDANIA1500S and VELDANIA2000S create a connection here. The handlers attached below
-    /// are removed again in Dispose.
+    /// The modern-protocol models VELDANIA600S and VELDANIA1200S get a ModernProtocol connection,
+    /// VELDANIA2000A a LegacyProtocol one. The handlers attached below are removed again in Dispose.
     /// </summary>
     public AmplifierController(AmplifierType amplifierType)
     {
       _amplifierType = amplifierType;
       switch (amplifierType)
       {
-        case AmplifierType.VELDANIA1500S:
-        case AmplifierType.VELDANIA2000S:
+        case AmplifierType.VELDANIA600S:
+        case AmplifierType.VELDANIA1200S:
           _Connection = new IxroLix.Hardware.ModernProtocol.Connection();
           break;
 
         case AmplifierType.VELDANIA2000A:
+          _Connection = new IxroLix.Hardware.LegacyProtocol.Connection();
           break;
       }
 
@@ -218,7 +219,7 @@ namespace IxroLix.Hardware
       get
       {
         // The cast throws InvalidCastException if the connection is another VELDANIAAmplifier
-        // subtype. It is only valid for the connection created for VELDANIA1500S or VELDANIA2000S.
+        // subtype. It is only valid for the connection created for VELDANIA600S or VELDANIA1200S.
         return ((ModernProtocol.Connection)_Connection).CurrentState;
       }
     }
