@@ -944,7 +944,7 @@ namespace IxroLix
             // them.
             Permissions.Assert();
 
-            Guid AppGuid = Marshal.GetTypeLibGuidForAssembly(Entry);
+            Guid AppGuid = new Guid(((GuidAttribute)Attribute.GetCustomAttribute(Entry, typeof(GuidAttribute))).Value);
 
             // Version.ToString() always has at least major and minor parts, so indexes 0 and 1
             // exist.

@@ -354,7 +354,7 @@ namespace IxroLix.UI.ControlPanels.Style1
             lblHV1.Text = Status.HV1.ToString("0.0") + " V";
             // The "0.0" format keeps one decimal even for whole values, for example "3.0 A".
             lblID1.Text = Math.Round(Status.ID1, 1).ToString("0.0") + " A";
-            if (Status.Mode == State.AmplifierMode.Transmit)
+            if (Status.Mode == State.AmplifierMode.OperateTX)
             {
                 // During transmit, a zero carrier frequency keeps the last shown value. Outside
                 // transmit the value is shown as received, including 0.
@@ -364,7 +364,7 @@ namespace IxroLix.UI.ControlPanels.Style1
             else
                 lblCarrierFrequency.Text = Status.CarrierFrequency.ToString() + " Khz";
             lblGain.Text = Math.Round(Status.Gain, 1).ToString("0.0") + " dB";
-            if (Status.Mode == State.AmplifierMode.Transmit)
+            if (Status.Mode == State.AmplifierMode.OperateTX)
             {
                 // During transmit, a zero or NaN SWR keeps the last shown value. Outside transmit,
                 // 0 and NaN are printed as is.
@@ -384,13 +384,14 @@ namespace IxroLix.UI.ControlPanels.Style1
             {
                 switch (Status.CurrentFault.Severity)
                 {
-                    case FaultSeverity.Critical:
+                    case FaultSeverity.hardfault:
+                    case FaultSeverity.softfault:
                         {
                             this.veldaniaWarning.Mode = VELDANIAWarning.WarningMode.critical;
                             break;
                         }
-                    case FaultSeverity.Minor:
-                    case FaultSeverity.Status:
+                    case FaultSeverity.warning:
+                    case FaultSeverity.information:
                         {
                             this.veldaniaWarning.Mode = VELDANIAWarning.WarningMode.warning;
                             break;
@@ -406,7 +407,7 @@ namespace IxroLix.UI.ControlPanels.Style1
             }
             switch (Status.Mode)
             {
-                case State.AmplifierMode.Standby:
+                case State.AmplifierMode.StandBy:
                     {
                         indicatorOperate.Text = "STANDBY";
                         indicatorOperate.State = VELDANIAIndicator.IndicatorState.Red;
@@ -414,7 +415,7 @@ namespace IxroLix.UI.ControlPanels.Style1
                         indicatorTXRX.State = VELDANIAIndicator.IndicatorState.Green;
                         break;
                     }
-                case State.AmplifierMode.Operate:
+                case State.AmplifierMode.OperateRX:
                     {
                         indicatorOperate.Text = "OPERATE";
                         indicatorOperate.State = VELDANIAIndicator.IndicatorState.Green;
@@ -422,7 +423,7 @@ namespace IxroLix.UI.ControlPanels.Style1
                         indicatorTXRX.State = VELDANIAIndicator.IndicatorState.Green;
                         break;
                     }
-                case State.AmplifierMode.Transmit:
+                case State.AmplifierMode.OperateTX:
                     {
                         indicatorOperate.Text = "OPERATE";
                         indicatorOperate.State = VELDANIAIndicator.IndicatorState.Green;
@@ -433,7 +434,7 @@ namespace IxroLix.UI.ControlPanels.Style1
                 // This case runs after the fault block, so its warning text replaces any fault
                 // description. It also disables the buttons. No other mode case re-enables them;
                 // only ResetDisplay does, on the next connect or disconnect.
-                case State.AmplifierMode.Shutdown:
+                case State.AmplifierMode.TurnOffProcedure:
                     {
                         indicatorOperate.Text = "SHUTDOWN";
                         indicatorOperate.State = VELDANIAIndicator.IndicatorState.Off;

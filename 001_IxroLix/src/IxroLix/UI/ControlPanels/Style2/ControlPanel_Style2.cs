@@ -335,7 +335,7 @@ namespace IxroLix.UI.ControlPanels.Style2
         	lblInputPower.Text = Status.InputPower.ToString() + " W";
         	
         	// SWR - while transmitting only show valid readings
-        	if (Status.Mode == State.AmplifierMode.Transmit)
+        	if (Status.Mode == State.AmplifierMode.OperateTX)
         	{
         		// While transmitting, a zero or NaN reading keeps the last value on screen.
         		// Outside transmit, every value is shown, so a NaN appears as its ToString text.
@@ -358,15 +358,16 @@ namespace IxroLix.UI.ControlPanels.Style2
         	}
         	else
         	{
-        		// A severity other than these three leaves the warning mode from the previous
+        		// A severity other than these leaves the warning mode from the previous
         		// update in place, while the text below still changes.
         		switch(Status.CurrentFault.Severity)
         		{
-        			case (FaultSeverity.Info):
-  					case (FaultSeverity.Warning):
+        			case (FaultSeverity.information):
+  					case (FaultSeverity.warning):
   						veldaniaWarning.Mode = VELDANIAWarning.WarningMode.warning;
   						break;
-  					case (FaultSeverity.Critical):
+  					case (FaultSeverity.softfault):
+  					case (FaultSeverity.hardfault):
   						veldaniaWarning.Mode = VELDANIAWarning.WarningMode.critical;
   						break;
    				}
@@ -376,19 +377,19 @@ namespace IxroLix.UI.ControlPanels.Style2
         	// Operate State
         	switch(Status.Mode)
         	{
-        		case(State.AmplifierMode.Standby):
+        		case(State.AmplifierMode.StandBy):
         			indicatorOperate.Text = "STANDBY";
     				indicatorOperate.State = VELDANIAIndicator.IndicatorState.Red;
         			indicatorTXRX.Text = "RX";
     				indicatorTXRX.State = VELDANIAIndicator.IndicatorState.Green;
         			break;
-        		case(State.AmplifierMode.Operate):
+        		case(State.AmplifierMode.OperateRX):
             		indicatorOperate.Text = "OPERATE";
             		indicatorOperate.State = VELDANIAIndicator.IndicatorState.Green;
     				indicatorTXRX.Text = "RX";
     				indicatorTXRX.State = VELDANIAIndicator.IndicatorState.Green;
         			break;
-        		case(State.AmplifierMode.Transmit):
+        		case(State.AmplifierMode.OperateTX):
             		indicatorOperate.Text = "OPERATE";
             		indicatorOperate.State = VELDANIAIndicator.IndicatorState.Green;
 					indicatorTXRX.Text = "TX";
@@ -397,7 +398,7 @@ namespace IxroLix.UI.ControlPanels.Style2
        			// This case runs after the fault block, so it overrides any fault text and mode
        			// shown for this update. UpdateStatus never re-enables the buttons it disables
        			// here; only ResetDisplay does, on Connected or Disconnected.
-       			case(State.AmplifierMode.ShuttingDown):
+       			case(State.AmplifierMode.TurnOffProcedure):
         			indicatorOperate.Text = "SHUTDOWN";
     				indicatorOperate.State = VELDANIAIndicator.IndicatorState.Off;
         			indicatorTXRX.Text = "";
