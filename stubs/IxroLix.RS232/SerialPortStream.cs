@@ -8,6 +8,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Runtime.CompilerServices;
 using System.Threading;
 
 namespace IxroLix.RS232.IO.Ports
@@ -39,8 +40,10 @@ namespace IxroLix.RS232.IO.Ports
 
         private readonly System.IO.Ports.SerialPort _port = new System.IO.Ports.SerialPort();
         private readonly Queue<byte> _received = new Queue<byte>();
-        private Thread _reader;
-        private volatile bool _reading;
+        /// <summary>
+        /// Cleared by Close; each Open gives its reader thread a new one.
+        /// </summary>
+        private StrongBox<bool> _reading = new StrongBox<bool>(false);
 
         public event EventHandler<SerialDataReceivedEventArgs> DataReceived;
 
@@ -98,17 +101,17 @@ namespace IxroLix.RS232.IO.Ports
             _port.Open();
 
             lock (_received) _received.Clear();
-            _reading = true;
-            _reader = new Thread(ReadLoop) { IsBackground = true, Name = "SerialPortStream " + PortName };
-            _reader.Start();
+            _reading = new StrongBox<bool>(true);
+            new Thread(ReadLoop) { IsBackground = true, Name = "SerialPortStream " + PortName }.Start(_reading);
         }
 
+        /// <summary>
+        /// Does not wait for the reader thread: its DataReceived handler may itself be waiting for
+        /// the thread that closes the port.
+        /// </summary>
         public void Close()
         {
-            _reading = false;
-            if (_reader != null && _reader != Thread.CurrentThread)
-                _reader.Join();
-            _reader = null;
+            _reading.Value = false;
             if (_port.IsOpen)
                 _port.Close();
         }
@@ -133,10 +136,11 @@ namespace IxroLix.RS232.IO.Ports
         /// Moves what the port delivers into the receive queue and raises DataReceived for each
         /// chunk, until Close.
         /// </summary>
-        private void ReadLoop()
+        private void ReadLoop(object state)
         {
+            StrongBox<bool> reading = (StrongBox<bool>)state;
             byte[] chunk = new byte[4096];
-            while (_reading)
+            while (reading.Value)
             {
                 int n;
                 try
@@ -152,7 +156,7 @@ namespace IxroLix.RS232.IO.Ports
                     // Closed under the reader, or the device went away: nothing more arrives.
                     break;
                 }
-                if (n <= 0)
+                if (n <= 0 || !reading.Value)
                     continue;
 
                 lock (_received)

@@ -39,13 +39,15 @@ namespace IxroLix.ErrorManagement
         }
 
         /// <summary>
-        /// In a non-interactive process the exception is rethrown and no report is built. In an
+        /// In a non-interactive process on Windows the exception is rethrown and no report is built. In an
         /// interactive process a report is shown only when showUI is true; otherwise the call does
         /// nothing.
         /// </summary>
         public static void PublishException(Exception ex, bool showUI)
         {
-            if (!Environment.UserInteractive)
+            // Mono reports every process as non-interactive, so only Windows can tell a service
+            // apart here.
+            if (!Environment.UserInteractive && Environment.OSVersion.Platform == PlatformID.Win32NT)
             {
                 // Windows Service - Just throw the error so that the OS can pick it up.
                 throw ex;

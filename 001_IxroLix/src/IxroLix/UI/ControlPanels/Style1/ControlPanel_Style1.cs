@@ -285,8 +285,7 @@ namespace IxroLix.UI.ControlPanels.Style1
             ResetDisplayDelegate del = new ResetDisplayDelegate(ResetDisplay);
             // Unlike the status handlers, there is no try/catch here. An exception from
             // ResetDisplay propagates back to whoever raised Connected.
-            IAsyncResult ar = this.BeginInvoke(del);
-            this.EndInvoke(ar);
+            this.Invoke(del);
         }
         private void Controller_Connecting(object sender, EventArgs e)
         {
@@ -296,24 +295,21 @@ namespace IxroLix.UI.ControlPanels.Style1
             // ResetDisplay, so it reuses that delegate type. While connecting, only the message
             // changes and the controls stay as they are.
             ResetDisplayDelegate del = new ResetDisplayDelegate(UpdateConnectedStateMessage);
-            IAsyncResult ar = this.BeginInvoke(del);
-            this.EndInvoke(ar);
+            this.Invoke(del);
         }
         private void Controller_Disconnected(object sender, EventArgs e)
         {
             if (!IsHandleCreated)
                 return;
             ResetDisplayDelegate del = new ResetDisplayDelegate(ResetDisplay);
-            IAsyncResult ar = this.BeginInvoke(del);
-            this.EndInvoke(ar);
+            this.Invoke(del);
         }
         private void Controller_Disconnecting(object sender, EventArgs e)
         {
             if (!IsHandleCreated)
                 return;
             ResetDisplayDelegate del = new ResetDisplayDelegate(UpdateConnectedStateMessage);
-            IAsyncResult ar = this.BeginInvoke(del);
-            this.EndInvoke(ar);
+            this.Invoke(del);
         }
 
         //
@@ -322,7 +318,7 @@ namespace IxroLix.UI.ControlPanels.Style1
         private void UpdateBandStatus(BandState Status)
         {
             messageDisplay.MessageLine1 = Status.LowBandBorderForVisualisation_1.ToString() + " - " +
-                    Status.HighBandBorderForVisualisation_1.ToString() + " MHz";
+                    Status.HighBandBorderForVisualisation_1.ToString() + " kHz";
         }
         private void UpdateStatus(State Status)
         {

@@ -260,10 +260,9 @@ namespace IxroLix.UI.ControlPanels.Style2
                 return;
 
             ResetDisplayDelegate del = ResetDisplay;
-            // Unlike the status handlers, this EndInvoke is not wrapped. An exception from
+            // Unlike the status handlers, this Invoke is not wrapped. An exception from
             // ResetDisplay is rethrown on the thread that raised Connected.
-            IAsyncResult res = BeginInvoke(del);
-            EndInvoke(res);
+            Invoke(del);
         }
 
         private void Controller_Connecting(object sender, EventArgs e)
@@ -275,8 +274,7 @@ namespace IxroLix.UI.ControlPanels.Style2
             // ResetDisplayDelegate is reused for it. While connecting, only the message changes
             // and the controls keep their enabled state.
             ResetDisplayDelegate del = UpdateConnectedStateMessage;
-            IAsyncResult res = BeginInvoke(del);
-            EndInvoke(res);
+            Invoke(del);
         }
 
         private void Controller_Disconnected(object sender, EventArgs e)
@@ -285,8 +283,7 @@ namespace IxroLix.UI.ControlPanels.Style2
                 return;
 
             ResetDisplayDelegate del = ResetDisplay;
-            IAsyncResult res = BeginInvoke(del);
-            EndInvoke(res);
+            Invoke(del);
         }
 
         private void Controller_Disconnecting(object sender, EventArgs e)
@@ -295,8 +292,7 @@ namespace IxroLix.UI.ControlPanels.Style2
                 return;
 
             ResetDisplayDelegate del = UpdateConnectedStateMessage;
-            IAsyncResult res = BeginInvoke(del);
-            EndInvoke(res);
+            Invoke(del);
         }
 
         // Set up the interface to support asynchronous messages from the connector
@@ -313,7 +309,7 @@ namespace IxroLix.UI.ControlPanels.Style2
         {
         	// Band limits share the first message line with the connection state. Either one
         	// replaces the other, depending on which event arrived last.
-        	messageDisplay.MessageLine1 = Status.LowBandBorderForVisualisation_1.ToString() + " - " + Status.HighBandBorderForVisualisation_1.ToString() + " MHz";
+        	messageDisplay.MessageLine1 = Status.LowBandBorderForVisualisation_1.ToString() + " - " + Status.HighBandBorderForVisualisation_1.ToString() + " kHz";
         }
        
         /// <summary>
