@@ -258,13 +258,13 @@ public partial class MainWindow : Gtk.Window
             string logdir = System.Environment.GetFolderPath(
                 Environment.SpecialFolder.ApplicationData);
 
-            logdir += Path.DirectorySeparatorChar + "VELDANIA";
+            logdir += System.IO.Path.DirectorySeparatorChar + "VELDANIA";
             if (!Directory.Exists(logdir))
             {
                 Directory.CreateDirectory(logdir);
             }
 
-            logdir += Path.DirectorySeparatorChar + "Logs";
+            logdir += System.IO.Path.DirectorySeparatorChar + "Logs";
             if (!Directory.Exists(logdir))
             {
                 Directory.CreateDirectory(logdir);
@@ -274,7 +274,7 @@ public partial class MainWindow : Gtk.Window
             // without a restart.
             XmlConfigurator.ConfigureAndWatch(
                 new FileInfo(AppDomain.CurrentDomain.BaseDirectory +
-                    Path.DirectorySeparatorChar + "log4net.config"));
+                    System.IO.Path.DirectorySeparatorChar + "log4net.config"));
         }
         catch (Exception)
         {
@@ -494,7 +494,7 @@ public partial class MainWindow : Gtk.Window
 
         // Toggles by the port's actual status, not by the button's Active state, so a button that
         // is out of sync still sends the right request.
-        if (_SerialPort.Status == PortStatus.LoaderActive)
+        if (_SerialPort.Status == PortStatus.Initialized)
         {
             _SerialPort.Deactivate();
         }

@@ -50,13 +50,13 @@ namespace VELDANIA.Terminal.Communicator
 
 		/// <summary>
 		/// The file is opened before _Transfering is set, so no message can be written to a null
-		/// stream. OpenWrite does not truncate, so a longer old file keeps its tail.
+		/// stream. Create truncates, so a longer old file does not keep its tail.
 		/// </summary>
 		public override void Start()
 		{			
 			base.Start();
 
-			this._Stream = File.OpenWrite(this.Filename);
+			this._Stream = File.Create(this.Filename);
 			this._Transfering = true;
 			this._SendStartStream();
 			

@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
+using IxroLix.UI.Controls.VELDANIAPainter;
 using Painter = IxroLix.UI.Controls.VELDANIAPainter.VELDANIAPainter;
 
 namespace IxroLix.UI.Controls.VELDANIAButton
@@ -10,15 +11,10 @@ namespace IxroLix.UI.Controls.VELDANIAButton
     /// button is released over the control; the face turns amber while the button is held down.
     /// A disabled control raises no Click.
     /// </summary>
-    public class VELDANIAButton : Control
+    public class VELDANIAButton : VELDANIAControl
     {
         private string _Label = "";
         private bool _Pressed;
-
-        public VELDANIAButton()
-        {
-            SetStyle(ControlStyles.UserPaint | ControlStyles.AllPaintingInWmPaint | ControlStyles.OptimizedDoubleBuffer | ControlStyles.ResizeRedraw, true);
-        }
 
         public string Label
         {

@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
+using IxroLix.UI.Controls.VELDANIAPainter;
 using Painter = IxroLix.UI.Controls.VELDANIAPainter.VELDANIAPainter;
 
 namespace IxroLix.UI.Controls.VELDANIAIndicator
@@ -10,7 +11,7 @@ namespace IxroLix.UI.Controls.VELDANIAIndicator
     /// A round lamp lit red or green, or dark when off, beside its text, inside a frame of
     /// BackColor.
     /// </summary>
-    public class VELDANIAIndicator : Control
+    public class VELDANIAIndicator : VELDANIAControl
     {
         public enum IndicatorState
         {
@@ -20,11 +21,6 @@ namespace IxroLix.UI.Controls.VELDANIAIndicator
         }
 
         private IndicatorState _State = IndicatorState.Off;
-
-        public VELDANIAIndicator()
-        {
-            SetStyle(ControlStyles.UserPaint | ControlStyles.AllPaintingInWmPaint | ControlStyles.OptimizedDoubleBuffer | ControlStyles.ResizeRedraw, true);
-        }
 
         /// <summary>
         /// The text beside the lamp; the same value as Text.
@@ -55,18 +51,6 @@ namespace IxroLix.UI.Controls.VELDANIAIndicator
             using (Pen Rim = new Pen(Accent))
                 g.DrawEllipse(Rim, Lamp);
             Painter.DrawText(g, Text, Painter.LargeFont, Accent, new RectangleF(Lamp.Right + 8, 0, Width - Lamp.Right - 12, Height), StringAlignment.Near);
-        }
-
-        protected override void OnTextChanged(EventArgs e)
-        {
-            Invalidate();
-            base.OnTextChanged(e);
-        }
-
-        protected override void OnEnabledChanged(EventArgs e)
-        {
-            Invalidate();
-            base.OnEnabledChanged(e);
         }
     }
 }

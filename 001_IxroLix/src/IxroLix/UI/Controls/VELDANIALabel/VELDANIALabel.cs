@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
+using IxroLix.UI.Controls.VELDANIAPainter;
 using Painter = IxroLix.UI.Controls.VELDANIAPainter.VELDANIAPainter;
 
 namespace IxroLix.UI.Controls.VELDANIALabel
@@ -10,15 +11,10 @@ namespace IxroLix.UI.Controls.VELDANIALabel
     /// shows Label in dark text, the value section on the right is dark and shows Text in
     /// BackColor.
     /// </summary>
-    public class VELDANIALabel : Control
+    public class VELDANIALabel : VELDANIAControl
     {
         private string _Label = "";
         private int _LabelSectionWidth = 50;
-
-        public VELDANIALabel()
-        {
-            SetStyle(ControlStyles.UserPaint | ControlStyles.AllPaintingInWmPaint | ControlStyles.OptimizedDoubleBuffer | ControlStyles.ResizeRedraw, true);
-        }
 
         /// <summary>
         /// Caption shown in the label section.
@@ -48,18 +44,6 @@ namespace IxroLix.UI.Controls.VELDANIALabel
                 g.FillRectangle(Brush, 0, 0, Split, Height);
             Painter.DrawText(g, _Label, Painter.BoldFont, Painter.Shade(Painter.Dark, Enabled), new RectangleF(4, 0, Split - 6, Height), StringAlignment.Near);
             Painter.DrawText(g, Text, Painter.BoldFont, Accent, new RectangleF(Split + 6, 0, Width - Split - 10, Height), StringAlignment.Near);
-        }
-
-        protected override void OnTextChanged(EventArgs e)
-        {
-            Invalidate();
-            base.OnTextChanged(e);
-        }
-
-        protected override void OnEnabledChanged(EventArgs e)
-        {
-            Invalidate();
-            base.OnEnabledChanged(e);
         }
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
+using IxroLix.UI.Controls.VELDANIAPainter;
 using Painter = IxroLix.UI.Controls.VELDANIAPainter.VELDANIAPainter;
 
 namespace IxroLix.UI.Controls.VELDANIAMessageDisplay
@@ -8,14 +9,9 @@ namespace IxroLix.UI.Controls.VELDANIAMessageDisplay
     /// <summary>
     /// Display window showing one message line centred in large amber letters.
     /// </summary>
-    public class VELDANIAMessageDisplay : Control
+    public class VELDANIAMessageDisplay : VELDANIAControl
     {
         private string _MessageLine1 = "";
-
-        public VELDANIAMessageDisplay()
-        {
-            SetStyle(ControlStyles.UserPaint | ControlStyles.AllPaintingInWmPaint | ControlStyles.OptimizedDoubleBuffer | ControlStyles.ResizeRedraw, true);
-        }
 
         public string MessageLine1
         {
@@ -30,12 +26,6 @@ namespace IxroLix.UI.Controls.VELDANIAMessageDisplay
             Rectangle Window = new Rectangle(0, 1, Width, Height - 2);
             Painter.FillBox(g, Window, Painter.Shade(Painter.Panel, Enabled), Painter.Shade(Painter.Dim(Painter.Amber, 0.5f), Enabled));
             Painter.DrawText(g, _MessageLine1, Painter.LargeFont, Painter.Shade(Painter.Amber, Enabled), Window, StringAlignment.Center);
-        }
-
-        protected override void OnEnabledChanged(EventArgs e)
-        {
-            Invalidate();
-            base.OnEnabledChanged(e);
         }
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
+using IxroLix.UI.Controls.VELDANIAPainter;
 using Painter = IxroLix.UI.Controls.VELDANIAPainter.VELDANIAPainter;
 
 namespace IxroLix.UI.Controls.VELDANIAMeter
@@ -12,7 +13,7 @@ namespace IxroLix.UI.Controls.VELDANIAMeter
     /// it lights as soon as the shown value rises above its lower end. Segments from RedLevel up
     /// are red, those below it use GreenColour.
     /// </summary>
-    public class VELDANIAMeter : Control
+    public class VELDANIAMeter : VELDANIAControl
     {
         /// <summary>
         /// One mark on the scale. Location is in the units of MinValue and MaxValue; a mark
@@ -59,7 +60,6 @@ namespace IxroLix.UI.Controls.VELDANIAMeter
 
         public VELDANIAMeter()
         {
-            SetStyle(ControlStyles.UserPaint | ControlStyles.AllPaintingInWmPaint | ControlStyles.OptimizedDoubleBuffer | ControlStyles.ResizeRedraw, true);
             _AnimationTimer = new Timer();
             _AnimationTimer.Interval = AnimationInterval;
             _AnimationTimer.Tick += new EventHandler(AnimationTimer_Tick);
@@ -257,12 +257,6 @@ namespace IxroLix.UI.Controls.VELDANIAMeter
         }
 
         #endregion
-
-        protected override void OnEnabledChanged(EventArgs e)
-        {
-            Invalidate();
-            base.OnEnabledChanged(e);
-        }
 
         protected override void Dispose(bool disposing)
         {

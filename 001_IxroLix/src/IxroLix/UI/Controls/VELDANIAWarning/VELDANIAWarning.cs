@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
+using IxroLix.UI.Controls.VELDANIAPainter;
 using Painter = IxroLix.UI.Controls.VELDANIAPainter.VELDANIAPainter;
 
 namespace IxroLix.UI.Controls.VELDANIAWarning
@@ -9,7 +10,7 @@ namespace IxroLix.UI.Controls.VELDANIAWarning
     /// Status bar showing Text centred on a box coloured by Mode: green for good, amber for a
     /// warning and red for a critical fault.
     /// </summary>
-    public class VELDANIAWarning : Control
+    public class VELDANIAWarning : VELDANIAControl
     {
         public enum WarningMode
         {
@@ -19,11 +20,6 @@ namespace IxroLix.UI.Controls.VELDANIAWarning
         }
 
         private WarningMode _Mode = WarningMode.good;
-
-        public VELDANIAWarning()
-        {
-            SetStyle(ControlStyles.UserPaint | ControlStyles.AllPaintingInWmPaint | ControlStyles.OptimizedDoubleBuffer | ControlStyles.ResizeRedraw, true);
-        }
 
         /// <summary>
         /// The message shown; the same value as Text.
@@ -49,18 +45,6 @@ namespace IxroLix.UI.Controls.VELDANIAWarning
             Painter.FillBox(g, Box, Painter.Shade(Fill, Enabled), Painter.Shade(Fill, Enabled));
             Color TextColour = (_Mode == WarningMode.warning) ? Painter.Dark : Color.White;
             Painter.DrawText(g, Text, Painter.BoldFont, Painter.Shade(TextColour, Enabled), Box, StringAlignment.Center);
-        }
-
-        protected override void OnTextChanged(EventArgs e)
-        {
-            Invalidate();
-            base.OnTextChanged(e);
-        }
-
-        protected override void OnEnabledChanged(EventArgs e)
-        {
-            Invalidate();
-            base.OnEnabledChanged(e);
         }
     }
 }
