@@ -78,13 +78,7 @@ namespace VELDANIA.Tests.Terminal
             ConfigManager.Instance.Values.General_CommandTimeout = 3000;
             using (var link = new TerminalLink())
             {
-                link.Port.DownloadRequest += (s, e) =>
-                {
-                    DownloadBinaryStream stream = link.Port.GetDownloadFileStream();
-                    link.Watch(stream);
-                    stream.Filename = file;
-                    stream.Start();
-                };
+                link.AcceptDownloadTo(file);
 
                 link.Send(MessageCommand.BL_BeginSend);
                 link.Expect(MessageCommand.TP_OK);
@@ -158,13 +152,7 @@ namespace VELDANIA.Tests.Terminal
             ConfigManager.Instance.Values.General_CommandTimeout = 300;
             using (var link = new TerminalLink())
             {
-                link.Port.DownloadRequest += (s, e) =>
-                {
-                    DownloadBinaryStream stream = link.Port.GetDownloadFileStream();
-                    link.Watch(stream);
-                    stream.Filename = file;
-                    stream.Start();
-                };
+                link.AcceptDownloadTo(file);
 
                 link.Send(MessageCommand.BL_BeginSend);
                 link.Expect(MessageCommand.TP_OK);

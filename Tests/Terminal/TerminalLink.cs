@@ -46,6 +46,21 @@ namespace VELDANIA.Tests.Terminal
             stream.Stopped += (s, e) => Record("Stopped");
         }
 
+        /// <summary>
+        /// Answers the device's download request as the download dialog does: the watched stream
+        /// writes to file.
+        /// </summary>
+        public void AcceptDownloadTo(string file)
+        {
+            Port.DownloadRequest += (s, e) =>
+            {
+                DownloadBinaryStream stream = Port.GetDownloadFileStream();
+                Watch(stream);
+                stream.Filename = file;
+                stream.Start();
+            };
+        }
+
         public static byte[] Frame(MessageCommand command, params byte[] payload)
         {
             return new Message(command, payload).ToByteArray();
