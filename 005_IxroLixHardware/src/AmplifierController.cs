@@ -93,6 +93,10 @@ namespace IxroLix.Hardware
     /// <param name="e"></param>
     private void Connection_ConnectedEventHandler(object sender, EventArgs e)
     {
+      // The connection's model is the one detected; ModelChanged is raised only where it differs
+      // from the connection's default, not from the type this controller was created with.
+      _amplifierType = _Connection.Model;
+
       Connected?.Invoke(this, new EventArgs());
     }
 

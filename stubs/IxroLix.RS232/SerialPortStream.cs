@@ -127,9 +127,13 @@ namespace IxroLix.RS232.IO.Ports
             }
         }
 
+        /// <summary>
+        /// Writes from several threads (commands and acknowledgements) go out one at a time.
+        /// </summary>
         public void Write(byte[] buffer, int offset, int count)
         {
-            _port.Write(buffer, offset, count);
+            lock (_port)
+                _port.Write(buffer, offset, count);
         }
 
         /// <summary>
