@@ -34,6 +34,21 @@ namespace VELDANIA.Tests.Hardware
         }
 
         [Fact]
+        public void Connect_As1200S_To600S_ReportsTheDetectedModel()
+        {
+            // The tray program creates its modern-protocol controller as a 1200S.
+            using (var link = new AmplifierLink(AmplifierType.VELDANIA1200S))
+            {
+                link.Controller.Connect(link.Pty.SlaveName);
+                link.Pty.ReadAll();
+                link.Pty.Write(Frame(0x11, 30, (3, 1)));
+
+                Assert.True(link.WaitFor("Connected"));
+                Assert.Equal(AmplifierType.VELDANIA600S, link.Controller.AmplifierType);
+            }
+        }
+
+        [Fact]
         public void Connect_NoAnswer_TimesOutAfterFiveSecondsWithoutSending()
         {
             using (var link = new AmplifierLink(AmplifierType.VELDANIA600S))
