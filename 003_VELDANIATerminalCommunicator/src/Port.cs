@@ -426,8 +426,13 @@ namespace VELDANIA.Terminal.Communicator
             }
             catch (Exception e)
             {
-                _Logger.ErrorFormat("Read: {0}", e.Message);
-                _Disconect();
+                // A stop already under way (port closed, then the abort) is neither logged nor
+                // disconnected again; logging during the abort could leave log4net's lock held.
+                if (_ReceiverRunning)
+                {
+                    _Logger.ErrorFormat("Read: {0}", e.Message);
+                    _Disconect();
+                }
             }
         }
 
@@ -532,6 +537,11 @@ namespace VELDANIA.Terminal.Communicator
                                 {
                                     this.OnCommandArrived(command);
                                 }
+                                catch (ThreadAbortException)
+                                {
+                                    //thread is being aborted; logging now could leave log4net's lock held
+                                    return;
+                                }
                                 catch (Exception e)
                                 {
                                     _Logger.ErrorFormat("OnCommandArrived: {0}", e.Message);
@@ -572,6 +582,10 @@ namespace VELDANIA.Terminal.Communicator
 
                     if (!processedByCurrentStream)
                         this.OnTextArrived(s);
+                }
+                catch (ThreadAbortException)
+                {
+                    //thread is being aborted; logging now could leave log4net's lock held
                 }
                 catch (Exception e)
                 {
@@ -750,6 +764,8 @@ namespace VELDANIA.Terminal.Communicator
             try
             {
                 _BLVersion = null;
+                // Set before the port closes, so the receiver's read failure is known as this stop.
+                _ReceiverRunning = false;
 
                 lock (_PortLock)
                 {
