@@ -56,9 +56,9 @@ namespace VELDANIA.Tests.Hardware
                 link.Controller.Connect(link.Pty.SlaveName);
                 Assert.Equal(RequestPcbVersions, Hex(link.Pty.ReadAll()));
 
-                Assert.False(link.WaitFor("ConnectionTimeout", 4000));
-                Assert.True(link.WaitFor("Disconnected", 4000));
-                Assert.Equal(new[] { "Connecting", "ConnectionTimeout", "Disconnected" }, link.Events);
+                Assert.False(link.WaitFor("Disconnected", 4000));
+                Assert.True(link.WaitFor("ConnectionTimeout", 4000));
+                Assert.Equal(new[] { "Connecting", "Disconnected", "ConnectionTimeout" }, link.Events);
                 Assert.Empty(link.Pty.ReadAll(300));
             }
         }

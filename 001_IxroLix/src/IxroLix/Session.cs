@@ -56,6 +56,12 @@ namespace IxroLix
         private LoggerInterface _LoggerInterface;
 
         /// <summary>
+        /// The UI thread's context. Controller events arrive on the serial reader or a timer
+        /// thread, where a balloon is never drawn, so their handlers run through it.
+        /// </summary>
+        private SynchronizationContext _UIContext;
+
+        /// <summary>
         /// Order matters here: the tray icon and menu must exist before the controller raises
         /// events that update them, and the controller must exist before Connect or
         /// ShowControlPanel, which return early or use it directly.
@@ -71,6 +77,8 @@ namespace IxroLix
             // Besides the splash screen, this creates the tray icon and the context menu that
             // later steps rely on.
             ShowSplashScreen();
+            // The splash was the first control, so the UI thread's context exists from here on.
+            _UIContext = SynchronizationContext.Current;
 
             //Check to see if any configuration options changed since last version of VELDANIA Director was run
             //If they have then we give the user the option to go and change the configuration
@@ -521,9 +529,12 @@ namespace IxroLix
 
         private void Controller_Connected(object sender, EventArgs e)
         {
-            _ConnectMenuItem.Enabled = false;
-            _DisconnectMenuItem.Enabled = true;
-            _TrayIcon.ShowBalloonTip(5, "VELDANIA Director Plus", "Connected to amplifier", ToolTipIcon.Info);
+            _UIContext.Send(delegate
+            {
+                _ConnectMenuItem.Enabled = false;
+                _DisconnectMenuItem.Enabled = true;
+                _TrayIcon.ShowBalloonTip(5, "VELDANIA Director Plus", "Connected to amplifier", ToolTipIcon.Info);
+            }, null);
         }
 
         /// <summary>
@@ -538,10 +549,13 @@ namespace IxroLix
 
         private void Controller_Disconnected(object sender, EventArgs e)
         {
-            _ConnectMenuItem.Enabled = true;
-            _DisconnectMenuItem.Enabled = false;
+            _UIContext.Send(delegate
+            {
+                _ConnectMenuItem.Enabled = true;
+                _DisconnectMenuItem.Enabled = false;
 
-            _TrayIcon.ShowBalloonTip(5, "VELDANIA Director Plus", "Disconnected from amplifier", ToolTipIcon.Info);
+                _TrayIcon.ShowBalloonTip(5, "VELDANIA Director Plus", "Disconnected from amplifier", ToolTipIcon.Info);
+            }, null);
         }
 
         /// <summary>
@@ -558,9 +572,12 @@ namespace IxroLix
         /// </summary>
         private void Controller_ConnectionTimeout(object sender, EventArgs e)
         {
-            _ConnectMenuItem.Enabled = true;
-            _DisconnectMenuItem.Enabled = false;
-            _TrayIcon.ShowBalloonTip(30, "VELDANIA Director Plus", "Timed out while trying to connect to the amplifier", ToolTipIcon.Error);
+            _UIContext.Send(delegate
+            {
+                _ConnectMenuItem.Enabled = true;
+                _DisconnectMenuItem.Enabled = false;
+                _TrayIcon.ShowBalloonTip(30, "VELDANIA Director Plus", "Timed out while trying to connect to the amplifier", ToolTipIcon.Error);
+            }, null);
         }
 
 

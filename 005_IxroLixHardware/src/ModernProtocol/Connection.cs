@@ -121,12 +121,12 @@ namespace IxroLix.Hardware.ModernProtocol
             _TimeoutTimer.Dispose();
             _TimeoutTimer = null;
 
-            // Silent, so no telemetry-off is sent. The timeout event is raised first, then
-            // Disconnected.
+            // Silent, so no telemetry-off is sent. Disconnected is raised first and the timeout
+            // event last, so the timeout is the notification that stays.
             InternalDisconnect(true);
 
-            OnConnectionTimeout();
             OnDisconnected();
+            OnConnectionTimeout();
 
         }
 
