@@ -78,6 +78,24 @@ namespace VELDANIA.Tests.DirectorPlus
             }
         }
 
+        [Fact]
+        public void Style1_BandUpPressedTwiceQuickly_SendsNextBandTwice()
+        {
+            using (var link = Connected())
+            using (var panel = Open(() => new ControlPanel_Style1(), link.Controller))
+            {
+                link.Pty.ReadAll();
+                // Down, up, then the second press as the window system reports it: a double-click.
+                var button = Find<Control>(panel, "btnBandUp");
+                foreach (int msg in new[] { 0x201, 0x202, 0x203, 0x202 })
+                    typeof(Control).GetMethod("WndProc", BindingFlags.NonPublic | BindingFlags.Instance)
+                        .Invoke(button, new object[] { Message.Create(button.Handle, msg, (IntPtr)(msg == 0x202 ? 0 : 1), (IntPtr)0x00050005) });
+
+                const string NextBand = "55-81-08-09-00-80-00-99";
+                Assert.Equal(NextBand + "-" + NextBand, Hex(link.Pty.ReadAll()));
+            }
+        }
+
         /// <summary>
         /// Gives the session the connected controller (it has no public way to take one), then
         /// builds and shows the panel, which reads the controller from the session.

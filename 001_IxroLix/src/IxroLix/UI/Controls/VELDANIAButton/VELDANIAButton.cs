@@ -8,8 +8,8 @@ namespace IxroLix.UI.Controls.VELDANIAButton
 {
     /// <summary>
     /// Flat push button showing Label. Click is the ordinary Control click, raised when the left
-    /// button is released over the control; the face turns amber while the button is held down.
-    /// A disabled control raises no Click.
+    /// button is released over the control, for every press, a quick second one too; the face
+    /// turns amber while the button is held down. A disabled control raises no Click.
     /// </summary>
     public class VELDANIAButton : VELDANIAControl
     {
@@ -39,6 +39,15 @@ namespace IxroLix.UI.Controls.VELDANIAButton
             base.OnMouseUp(e);
         }
 
+        /// <summary>
+        /// A quick second press arrives as a double-click instead of a Click.
+        /// </summary>
+        protected override void OnDoubleClick(EventArgs e)
+        {
+            OnClick(e);
+            base.OnDoubleClick(e);
+        }
+
         protected override void OnPaint(PaintEventArgs e)
         {
             Graphics g = e.Graphics;
@@ -52,7 +61,6 @@ namespace IxroLix.UI.Controls.VELDANIAButton
         protected override void OnEnabledChanged(EventArgs e)
         {
             _Pressed = false;
-            Invalidate();
             base.OnEnabledChanged(e);
         }
     }
