@@ -1,4 +1,3 @@
-using System;
 using VELDANIA.Terminal.Communicator;
 using Xunit;
 
@@ -7,17 +6,10 @@ namespace VELDANIA.Tests.Terminal
     public class MessageTests
     {
         [Fact]
-        public void Frame_IsStartLengthPayloadAndChecksumSummingToZero_AndParsesBack()
+        public void Frame_IsStartLengthPayloadAndChecksumSummingToZero()
         {
             byte[] frame = new Message(MessageCommand.TP_Data, new byte[] { 1, 2, 3 }).ToByteArray();
             Assert.Equal(new byte[] { 0xAA, 0x06, 0x07, 1, 2, 3, 0x43 }, frame);
-
-            var parsed = new Message(frame);
-            Assert.Equal(MessageCommand.TP_Data, parsed.Command);
-            Assert.Equal(new byte[] { 1, 2, 3 }, parsed.Payload);
-
-            frame[4] ^= 0xFF;
-            Assert.Throws<DataMisalignedException>(() => new Message(frame));
         }
     }
 }

@@ -15,19 +15,12 @@ namespace IxroLix.RS232.IO.Ports
 {
     public enum Parity
     {
-        None = 0,
-        Odd = 1,
-        Even = 2,
-        Mark = 3,
-        Space = 4
+        None = 0
     }
 
     public enum StopBits
     {
-        None = 0,
-        One = 1,
-        Two = 2,
-        OnePointFive = 3
+        One = 1
     }
 
     public class SerialDataReceivedEventArgs : EventArgs

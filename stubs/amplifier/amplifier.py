@@ -15,10 +15,8 @@ import tty
 
 PERIOD = 0.5                                    # seconds between telemetry frames
 TURN_OFF_FRAMES = 4                             # TurnOffProcedure frames sent before going silent
-AMPLIFIER_RESET, STANDBY, OPERATE_RX, OPERATE_TX, TURN_OFF = 1, 5, 6, 7, 10
-MODE_NAMES = {1: 'AmplifierReset', 2: 'InitMode', 3: 'DebugMode', 4: 'ServiceMode', 5: 'StandBy',
-              6: 'OperateRX', 7: 'OperateTX', 9: 'SystemParametersMenu', 10: 'TurnOffProcedure',
-              0x40: 'ProhibitOPRTX', 0x80: 'AllowOPRTX'}
+STANDBY, OPERATE_RX, OPERATE_TX, TURN_OFF = 5, 6, 7, 10
+MODE_NAMES = {5: 'StandBy', 6: 'OperateRX'}
 # BandSegment.GenerateSegments: segment ID -> (lower kHz, upper kHz); CommandSetBand sends these IDs.
 BANDS = {1: (1800, 2000), 2: (3500, 4000), 3: (5060, 5450), 4: (7000, 7300), 5: (10100, 10150),
          6: (14000, 14350), 7: (18068, 18168), 8: (21000, 21450), 9: (24890, 24990), 10: (28000, 29700),
@@ -150,12 +148,11 @@ class Amplifier:
             self.telemetry = False
             return 'disable automatic telemetry', []
         if kind == 0x81 and len(c) == 4 and c[0] == 0x01:
-            answers = {0x11: self.hardware_frame, 0x2F: self.status_frame, 0x27: self.band_frame}
-            if c[2] not in answers:
+            if c[2] != 0x11:
                 return 'request message 0x%02X (not provided)' % c[2], []
-            return 'request message 0x%02X' % c[2], [answers[c[2]]()]
-        if kind == 0x81 and c and c[0] == 0x02:
-            wanted = c[2] if len(c) == 4 else STANDBY       # CommandStandby sends 02 80
+            return 'request message 0x11', [self.hardware_frame()]
+        if kind == 0x81 and len(c) == 4 and c[0] == 0x02:
+            wanted = c[2]
             name = MODE_NAMES.get(wanted, '0x%02X' % wanted)
             if wanted == TURN_OFF:
                 self.mode, self.turn_off_left = TURN_OFF, TURN_OFF_FRAMES

@@ -1,7 +1,8 @@
 #!/usr/bin/env python3
 # Stand-in for a logging program (N1MM Logger+, DXLog, Logger32) broadcasting its radio state: sends one UDP
 # "RadioInfo" XML packet, as N1MM Logger+ documents it, to 127.0.0.1 (default port 12060), the packets
-# 001_IxroLix/src/IxroLix/Interfaces/LoggerInterface.cs listens for. <Freq> and <TXFreq> are in units of 10 Hz.
+# 001_IxroLix/src/IxroLix/Interfaces/LoggerInterface.cs listens for, with the fields it reads. <TXFreq> is in
+# units of 10 Hz.
 # Start: python3 loggersender.py [--app N1MM] [--radio 1] [--port 12060] MHZ     e.g. ... --app DXLog 14.074
 import argparse
 import socket
@@ -9,14 +10,8 @@ import socket
 PACKET = """<?xml version="1.0" encoding="utf-8"?>
 <RadioInfo>
   <app>{app}</app>
-  <StationName>STATION</StationName>
   <RadioNr>{radio}</RadioNr>
-  <Freq>{freq}</Freq>
   <TXFreq>{freq}</TXFreq>
-  <Mode>USB</Mode>
-  <IsRunning>False</IsRunning>
-  <FocusRadioNr>{radio}</FocusRadioNr>
-  <ActiveRadioNr>{radio}</ActiveRadioNr>
 </RadioInfo>"""
 
 

@@ -10,12 +10,6 @@ namespace IxroLix.Configuration
     /// </summary>
     public class VELDANIAConfiguration
     {
-        /// <summary>
-        /// The version of the configuration options this build offers. A configuration saved from
-        /// the configuration dialog records it as LastConfigVersion.
-        /// </summary>
-        public const string CurrentConfigVersion = "1";
-
         #region Settings
 
         public string LastConfigVersion { get; set; } = "";
@@ -45,10 +39,14 @@ namespace IxroLix.Configuration
         public string RemoteConnectionAddress { get; set; } = "";
         public int RemoteConnectionPort { get; set; } = 0;
 
+        /// <summary>
+        /// The version of the configuration options this build offers. A configuration saved from
+        /// the configuration dialog records it as LastConfigVersion.
+        /// </summary>
         [XmlIgnore]
         public string ConfigVersion
         {
-            get { return CurrentConfigVersion; }
+            get { return "1"; }
         }
 
         #endregion

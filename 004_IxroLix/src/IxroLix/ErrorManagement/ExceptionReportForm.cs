@@ -13,17 +13,14 @@ namespace IxroLix.ErrorManagement
         public WebBrowser WebBrowser1;
         private TextBox _ReportText;
         private Button _CloseButton;
-        private Exception _Exception;
 
         /// <summary>
         /// The exception the report describes; setting it fills the plain-text report.
         /// </summary>
         public Exception Exception
         {
-            get { return _Exception; }
             set
             {
-                _Exception = value;
                 _ReportText.Text = new ExceptionFormatter().GetPlainTextError(value, ExceptionManager.SystemName, ExceptionManager.SystemVersion);
             }
         }

@@ -7,8 +7,7 @@ using Painter = IxroLix.UI.Controls.VELDANIAPainter.VELDANIAPainter;
 namespace IxroLix.UI.Controls.VELDANIAMeter
 {
     /// <summary>
-    /// Segmented bar meter with a title, a red zone, a scale of tick marks and an optional peak
-    /// hold marker. The range MinValue to MaxValue is split into NumberOfSegments equal segments
+    /// Segmented bar meter with a title, a red zone and a scale of tick marks. The range MinValue to MaxValue is split into NumberOfSegments equal segments
     /// numbered from 0; segment i covers MinValue + i * span up to MinValue + (i + 1) * span, and
     /// it lights as soon as the shown value rises above its lower end. Segments from RedLevel up
     /// are red, those below it use GreenColour.
@@ -28,11 +27,9 @@ namespace IxroLix.UI.Controls.VELDANIAMeter
             public bool HideUpperTick { get; set; }
         }
 
-        // Animation step, fall per step as a fraction of the range (full scale in 1.25 s), and how
-        // long a peak stays before it falls.
+        // Animation step, and fall per step as a fraction of the range (full scale in 1.25 s).
         private const int AnimationInterval = 50;
         private const float DecayPerStep = 0.04f;
-        private const double PeakHoldMilliseconds = 1500;
         // Layout in pixels: side margin, title row, tick length and label row.
         private const int SideMargin = 4;
         private const int TitleHeight = 14;
@@ -47,15 +44,11 @@ namespace IxroLix.UI.Controls.VELDANIAMeter
         private int _NumberOfSegments = 25;
         private int _RedLevel = 19;
         private Color _GreenColour = Painter.Green;
-        private bool _PeakHoldEnabled = true;
         private bool _DecayEnabled = true;
         private TickMark[] _TickMarks = new TickMark[0];
 
-        // The value the bar shows, which lags behind a falling Value while decay is on, and the
-        // held peak with the time it was reached.
+        // The value the bar shows, which lags behind a falling Value while decay is on.
         private float _Shown;
-        private float _Peak;
-        private DateTime _PeakTime;
         private Timer _AnimationTimer;
 
         public VELDANIAMeter()
@@ -94,11 +87,6 @@ namespace IxroLix.UI.Controls.VELDANIAMeter
                 _Value = value;
                 if (!_DecayEnabled || value >= _Shown)
                     _Shown = value;
-                if (value >= _Peak)
-                {
-                    _Peak = value;
-                    _PeakTime = DateTime.Now;
-                }
                 UpdateAnimation();
                 Invalidate();
             }
@@ -141,20 +129,9 @@ namespace IxroLix.UI.Controls.VELDANIAMeter
         }
 
         /// <summary>
-        /// Keeps the segment of the highest recent value lit for PeakHoldMilliseconds, after which
-        /// the marker falls back to the bar.
+        /// Every panel turns peak hold off, so the meter draws no peak marker.
         /// </summary>
-        public bool PeakHoldEnabled
-        {
-            get { return _PeakHoldEnabled; }
-            set
-            {
-                _PeakHoldEnabled = value;
-                _Peak = _Shown;
-                UpdateAnimation();
-                Invalidate();
-            }
-        }
+        public bool PeakHoldEnabled { get; set; }
 
         public bool DecayEnabled
         {
@@ -180,19 +157,17 @@ namespace IxroLix.UI.Controls.VELDANIAMeter
         #region Animation
 
         /// <summary>
-        /// Runs the timer only while the bar is still falling or a peak marker stands above it.
+        /// Runs the timer only while the bar is still falling.
         /// </summary>
         private void UpdateAnimation()
         {
-            _AnimationTimer.Enabled = (_Shown > _Value) || (_PeakHoldEnabled && _Peak > _Shown);
+            _AnimationTimer.Enabled = _Shown > _Value;
         }
 
         private void AnimationTimer_Tick(object sender, EventArgs e)
         {
             float Step = (_MaxValue - _MinValue) * DecayPerStep;
             _Shown = Math.Max(_Value, _Shown - Step);
-            if ((DateTime.Now - _PeakTime).TotalMilliseconds >= PeakHoldMilliseconds)
-                _Peak = Math.Max(_Shown, _Peak - Step);
             UpdateAnimation();
             Invalidate();
         }
@@ -223,11 +198,10 @@ namespace IxroLix.UI.Controls.VELDANIAMeter
             int BarTop = TitleHeight + TickLength + 1;
             int BarHeight = Height - BarTop - TickLength - 1 - LabelHeight;
             int Lit = SegmentsLit(_Shown);
-            int PeakSegment = (_PeakHoldEnabled && _Peak > _Shown) ? SegmentsLit(_Peak) - 1 : -1;
             for (int i = 0; i < _NumberOfSegments; i++)
             {
                 Color Colour = (i >= _RedLevel) ? Painter.Red : _GreenColour;
-                if (i >= Lit && i != PeakSegment)
+                if (i >= Lit)
                     Colour = Painter.Dim(Colour, 0.2f);
                 float Left = SideMargin + i * ScaleWidth / _NumberOfSegments;
                 using (SolidBrush Brush = new SolidBrush(Painter.Shade(Colour, Enabled)))
