@@ -7,10 +7,11 @@ using Painter = IxroLix.UI.Controls.VELDANIAPainter.VELDANIAPainter;
 namespace IxroLix.UI.Controls.VELDANIAMeter
 {
     /// <summary>
-    /// Segmented bar meter with a title, a red zone and a scale of tick marks. The range MinValue to MaxValue is split into NumberOfSegments equal segments
-    /// numbered from 0; segment i covers MinValue + i * span up to MinValue + (i + 1) * span, and
-    /// it lights as soon as the shown value rises above its lower end. Segments from RedLevel up
-    /// are red, those below it use GreenColour.
+    /// Segmented bar meter with a title, a red zone and a scale of tick marks. The range MinValue
+    /// to MaxValue is split into NumberOfSegments equal segments numbered from 0; segment i covers
+    /// MinValue + i * span up to MinValue + (i + 1) * span, and it lights as soon as the shown
+    /// value rises above its lower end. Segments from RedLevel up are red, those below it use
+    /// GreenColour.
     /// </summary>
     public class VELDANIAMeter : VELDANIAControl
     {
