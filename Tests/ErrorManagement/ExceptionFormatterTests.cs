@@ -33,6 +33,21 @@ namespace VELDANIA.Tests.ErrorManagement
         }
 
         [Fact]
+        public void Reports_EncodeTheMessageHeadingAndShowANullDataValueAsEmpty()
+        {
+            var fault = new InvalidOperationException("band <10m> locked");
+            fault.Data["LastBand"] = null;
+            var formatter = new ExceptionFormatter();
+            var html = formatter.GetHTMLError(fault, "Director", "1.2.3");
+            var text = formatter.GetPlainTextError(fault, "Director", "1.2.3");
+
+            Assert.Contains("Error - band &lt;10m&gt; locked", html);
+            Assert.DoesNotContain("<10m>", html);
+            Assert.Contains(">LastBand</FONT>", html);
+            Assert.Contains("LastBand : ", text);
+        }
+
+        [Fact]
         public void CrashHash_IsTheSameForTheSameFaultOnly()
         {
             var hash = ExceptionFormatter.GetCrashHash(Fault("PA relay stuck"));

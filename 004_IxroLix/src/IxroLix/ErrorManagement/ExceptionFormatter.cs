@@ -511,8 +511,8 @@ namespace IxroLix.ErrorManagement
             HTMLReturn = "<br/><br/><table BORDER=\"0\" WIDTH=\"100%\" cellpadding=\"1\" cellspacing=\"0\"><tr><td bgcolor=\"red\" COLSPAN=\"2\"><FONT face=\"Arial\" color=\"black\"><B>  Exception Tree Level (" + ExceptionNumber.ToString() + ")  </B></FONT></TD></tr></table><br/>";
             RowHeaderTemplate = "<table BORDER=\"0\" WIDTH=\"100%\" cellpadding=\"1\" cellspacing=\"0\"><tr><td bgcolor=\"black\" COLSPAN=\"2\"><FONT face=\"Arial\" color=\"white\"><B> <!--HEADER--></B></FONT></TD></tr></table>";
 
-            // The message in this heading is inserted as-is, unlike the table values.
-            HTMLReturn = HTMLReturn + "<FONT face=\"Arial\" size=\"4\" color=\"orange\">Error - " + Ex.Message + "</FONT><br /><br />";
+            // The message in this heading is encoded like the table values.
+            HTMLReturn = HTMLReturn + "<FONT face=\"Arial\" size=\"4\" color=\"orange\">Error - " + CleanHTML(Ex.Message) + "</FONT><br /><br />";
 
             // Add the basic exception information
             Collection.Add("Exception Type", CleanHTML(Ex.GetType().FullName));
@@ -579,7 +579,7 @@ namespace IxroLix.ErrorManagement
                 {
                     // Keys are converted with ToString. Two distinct keys with the same text would
                     // collide in the dictionary.
-                    Collection.Add(Key.ToString(), CleanHTML(Ex.Data[Key].ToString()));
+                    Collection.Add(Key.ToString(), CleanHTML(Convert.ToString(Ex.Data[Key])));
                 }
                 HTMLReturn += CollectionToHtmlTable(Collection);
             }
@@ -667,7 +667,7 @@ namespace IxroLix.ErrorManagement
                 Collection.Clear();
                 foreach (var Key in Ex.Data.Keys)
                 {
-                    Collection.Add(Key.ToString(), Ex.Data[Key].ToString());
+                    Collection.Add(Key.ToString(), Convert.ToString(Ex.Data[Key]));
                 }
                 strReturn += CollectionToPlainTextTable(Collection);
             }

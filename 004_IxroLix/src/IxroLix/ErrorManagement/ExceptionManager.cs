@@ -50,7 +50,7 @@ namespace IxroLix.ErrorManagement
             if (!Environment.UserInteractive && Environment.OSVersion.Platform == PlatformID.Win32NT)
             {
                 // Windows Service - Just throw the error so that the OS can pick it up.
-                throw ex;
+                System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(ex).Throw();
                 
             }
 
