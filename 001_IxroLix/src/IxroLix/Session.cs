@@ -727,6 +727,8 @@ namespace IxroLix
             if (SemaphoreAlreadyExists)
             {
                 GlobalHandlers.UnhookErrorHandling();
+                // Startup ends here, so the running instance stays the only one
+                Environment.Exit(0);
             }
         }
 

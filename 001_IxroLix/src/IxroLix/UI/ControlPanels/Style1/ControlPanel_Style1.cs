@@ -222,6 +222,14 @@ namespace IxroLix.UI.ControlPanels.Style1
             SystemConfiguration.Instance.VELDANIAConfiguration.MiniControlPanelLocationX = _CurrentLocation.X;
             SystemConfiguration.Instance.VELDANIAConfiguration.MiniControlPanelLocationY = _CurrentLocation.Y;
             SystemConfiguration.Instance.VELDANIAConfiguration.Save();
+
+            // The controller outlives the panel, so its handlers are removed here
+            _controller.StatusChanged -= new EventHandler(Connection_StatusChangedHandler);
+            _controller.BandStatusChanged -= new EventHandler(Connection_BandStatusChangedHandler);
+            _controller.Connected -= new EventHandler(Controller_Connected);
+            _controller.Connecting -= new EventHandler(Controller_Connecting);
+            _controller.Disconnecting -= new EventHandler(Controller_Disconnecting);
+            _controller.Disconnected -= new EventHandler(Controller_Disconnected);
         }
         /// <summary>
         /// A minimized window does not report its normal position, so the last normal position is

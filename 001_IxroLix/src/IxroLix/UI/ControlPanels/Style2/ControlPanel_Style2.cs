@@ -198,6 +198,14 @@ namespace IxroLix.UI.ControlPanels.Style2
             SystemConfiguration.Instance.VELDANIAConfiguration.MiniControlPanelLocationX = _CurrentLocation.X;
             SystemConfiguration.Instance.VELDANIAConfiguration.MiniControlPanelLocationY = _CurrentLocation.Y;
             SystemConfiguration.Instance.VELDANIAConfiguration.Save();
+
+            // The controller outlives the panel, so its handlers are removed here
+            _controller.StatusChanged -= Connection_StatusChangedHandler;
+            _controller.BandStatusChanged -= Connection_BandStatusChangedHandler;
+            _controller.Connected -= Controller_Connected;
+            _controller.Connecting -= Controller_Connecting;
+            _controller.Disconnecting -= Controller_Disconnecting;
+            _controller.Disconnected -= Controller_Disconnected;
         }
 
 		void ControlPanel_Style2_Move(object sender, EventArgs e)
