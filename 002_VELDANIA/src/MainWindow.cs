@@ -284,14 +284,14 @@ public partial class MainWindow : Gtk.Window
     #endregion
 
     /// <summary>
-    /// Every key press becomes a send. Return goes out as CR LF; any other key is sent as its
-    /// Unicode character.
+    /// Return goes out as CR LF; any other key is sent as its Unicode character. Keys without one
+    /// (Shift, arrows) send nothing.
     /// </summary>
     private void HandleCancelKeyPressEvent (object sender, Gdk.EventKey e, System.ComponentModel.CancelEventArgs cea)
     {
         if ((Gdk.Key)e.Key == Gdk.Key.Return)
             SendText("\r\n");
-        else	
+        else if (Gdk.Keyval.ToUnicode(e.KeyValue) != 0)
             SendText(((char)Gdk.Keyval.ToUnicode(e.KeyValue)).ToString());
         // Cancels the box's own handling so typed text only appears through local echo or device
         // output.
