@@ -72,7 +72,7 @@ namespace VELDANIA.Terminal.Communicator
 			try
 			{
 				// Deserialize replaces Values with a new object, so fields missing from the file
-				// fall back to Configuration's field initialisers, not to SetDefaults.
+				// fall back to Configuration's field initialisers, which hold SetDefaults' values.
 				XmlSerializer xs = (XmlSerializer)new XmlSerializer(Values.GetType());
 				XmlReaderSettings settings = new XmlReaderSettings();
 				// DTDs and external resolution are off so the file cannot pull in other content.

@@ -13,14 +13,14 @@ namespace VELDANIA.Terminal.Communicator
         /// <summary>
         /// Milliseconds; zero or less turns the command timeout off.
         /// </summary>
-        public int General_CommandTimeout;
-        public bool General_QueryVersionOnConnect;
+        public int General_CommandTimeout = 3000;
+        public bool General_QueryVersionOnConnect = true;
 
-        public string SerialPort_Port;
-        public int SerialPort_BaudRate;
+        public string SerialPort_Port = string.Empty;
+        public int SerialPort_BaudRate = 38400;
         public System.IO.Ports.Parity SerialPort_Parity;
-        public System.IO.Ports.StopBits SerialPort_StopBits;
-        public int SerialPort_DataBits;
+        public System.IO.Ports.StopBits SerialPort_StopBits = System.IO.Ports.StopBits.One;
+        public int SerialPort_DataBits = 8;
     }
 
 }

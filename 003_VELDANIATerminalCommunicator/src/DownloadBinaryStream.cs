@@ -12,7 +12,7 @@ namespace VELDANIA.Terminal.Communicator
 	/// </summary>
 	public class DownloadBinaryStream : BinaryStream
 	{
-		private log4net.ILog _Logger = log4net.LogManager.GetLogger(typeof(UploadBinaryStream));
+		private log4net.ILog _Logger = log4net.LogManager.GetLogger(typeof(DownloadBinaryStream));
 
 		public string Filename
 		{
@@ -223,15 +223,17 @@ namespace VELDANIA.Terminal.Communicator
 		public void Dispose()
 		{
 			this.Stop(BinaryStreamEventType.None);
+			this._AgainTimer.Dispose();
 		}
 
 		/// <summary>
-		/// Timer and file are shut down before the base raises events, so handlers see a closed
+		/// Timers and file are shut down before the base raises events, so handlers see a closed
 		/// file.
 		/// </summary>
 		public override void Stop(BinaryStreamEventType t)
 		{
 			this._StopCommandTimeoutTimer();
+			this._AgainTimer.Stop();
 			this._CloseStream();
 			base.Stop(t);
 		}

@@ -91,19 +91,18 @@ namespace VELDANIA.Terminal.Communicator
 		#region Private Methods
 
 		/// <summary>
-		/// Only the checksum is checked here, so framing errors such as a bad start byte or length
-		/// show up only if the sum is off.
+		/// Framing (start byte, length byte equal to the array size) is checked before the checksum.
 		/// </summary>
 		private void _Parse(byte[] msg)
 		{
-			if (!this._IsChecksumOk(msg))
+			if (!this._IsMessageOk(msg) || !this._IsChecksumOk(msg))
 				throw new DataMisalignedException("checksum");
 
             this.Direction = MessageDirection.Incoming;
 			this.Command = (MessageCommand)msg[1];
 			this.Length = msg[2];
 			
-			// Payload is taken from the length byte, not from the array size; a length below 4
+			// Payload is taken from the length byte, not from the array size; a length of 4
 			// gives an empty payload.
 			if (this.Length > 4)
 			{				

@@ -545,6 +545,8 @@ namespace VELDANIA.Terminal.Communicator
                                 catch (Exception e)
                                 {
                                     _Logger.ErrorFormat("OnCommandArrived: {0}", e.Message);
+                                    _CurrentCommand = null;
+                                    _CurrentCommandPointer = 0;
                                     return;
                                 }
                                 
@@ -578,7 +580,7 @@ namespace VELDANIA.Terminal.Communicator
                     // An active stream gets first claim on the text. TextArrived fires only if the
                     // stream does not consume it.
                     if (_CurrentStream != null)
-                        processedByCurrentStream = _CurrentStream.ProcessUnformattedData(text);
+                        processedByCurrentStream = _CurrentStream.ProcessUnformattedData(text.Take(textCount).ToArray());
 
                     if (!processedByCurrentStream)
                         this.OnTextArrived(s);
@@ -910,7 +912,7 @@ namespace VELDANIA.Terminal.Communicator
             lock (_PortLock)
             {
                 // Throws if the port is not open, instead of queueing bytes that would sit unsent.
-                if (!_Port.IsOpen)
+                if (_Port == null || !_Port.IsOpen)
                     throw new Exception("Serial port is not connected");
             }
             // ASCII encoding turns characters outside 0-127 into '?'.

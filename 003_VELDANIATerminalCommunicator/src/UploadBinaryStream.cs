@@ -60,6 +60,7 @@ namespace VELDANIA.Terminal.Communicator {
         public override void Stop(BinaryStreamEventType t) {
             _Transfering = false;
             _StopCommandTimeoutTimer();
+            _AgainTimer.Stop();
             _CloseStream();
             base.Stop(t);
         }
@@ -111,8 +112,8 @@ namespace VELDANIA.Terminal.Communicator {
         }
 
         private void _SendMessage(Message msg) {
-            // _CurrentMessage always holds the last message sent, which BL_OK confirms and
-            // BL_Again repeats.
+            // _CurrentMessage holds the last message sent other than TP_Again, which BL_OK
+            // confirms and BL_Again repeats.
             lock (_CurrentMessageLock) {
                 if (msg != null) {
                     _CurrentMessage = msg;
@@ -159,9 +160,7 @@ namespace VELDANIA.Terminal.Communicator {
                     break;
                 case MessageCommand.BL_Resume:
                     OnResume();
-                    // Sending the next page on resume means a page confirmed just before the pause
-                    // is not lost.
-                    _SendNextPage();
+                    // The page in flight still awaits its BL_OK, which sends the next page.
                     break;
                 case MessageCommand.BL_Again:
                     _RepeatLastMessage();
@@ -198,6 +197,7 @@ namespace VELDANIA.Terminal.Communicator {
 
         public void Dispose() {
             Stop(BinaryStreamEventType.None);
+            _AgainTimer.Dispose();
         }
 
         public override bool ProcessUnformattedData(byte[] ar) {
@@ -216,8 +216,9 @@ namespace VELDANIA.Terminal.Communicator {
         }
         private void _AgainTimer_Elapsed(object sender, ElapsedEventArgs e) {
             _Logger.Warn("Requesting last packet.");
-            // Replaces _CurrentMessage, so a later BL_Again repeats TP_Again, not the data page.
-            _SendMessage(new Message(MessageCommand.TP_Again));
+            // Sent straight to the port, so _CurrentMessage keeps the page that the device's
+            // repeated BL_OK confirms and a later BL_Again repeats.
+            _Port.Send(new Message(MessageCommand.TP_Again));
             _StartCommandTimeoutTimer();
         }
     }

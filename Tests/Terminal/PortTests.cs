@@ -146,6 +146,77 @@ namespace VELDANIA.Tests.Terminal
         }
 
         [Fact]
+        public void FrameAfterAHandlerThrew_IsStillParsed()
+        {
+            using (var link = new TerminalLink())
+            {
+                link.Port.Reset += (s, e) => { throw new InvalidOperationException("handler"); };
+                link.Port.ResetDevice();
+                link.Expect(MessageCommand.TP_Reset);
+                link.Send(MessageCommand.BL_OK);
+                Assert.True(link.WaitFor("Reset"));
+
+                link.Send(MessageCommand.BL_VersionResponse, 1, 4, 2, 17, 3, 2, 1, 0, 1, 1, 2, 5);
+                Assert.True(link.WaitFor("BLVersionChanged"));
+            }
+        }
+
+        [Fact]
+        public void Upload_SendsTheNextPageOnlyOnBlOk_NotOnResume_AndAlsoAfterARepeatRequest()
+        {
+            byte[] image = Enumerable.Range(0, 300).Select(i => (byte)(i * 11)).ToArray();
+            string file = Path.GetTempFileName();
+            File.WriteAllBytes(file, image);
+            ConfigManager.Instance.Values.General_CommandTimeout = 3000;
+            using (var link = new TerminalLink())
+            {
+                UploadBinaryStream stream = null;
+                link.Port.UploadRequest += (s, e) => stream = link.Port.GetUploadFileStream();
+                link.Send(MessageCommand.BL_UploadRequest);
+                link.Expect(MessageCommand.TP_OK);
+                stream.Filename = file;
+                stream.Start();
+                link.Expect(MessageCommand.TP_BeginSend);
+                link.Send(MessageCommand.BL_OK);
+                link.Expect(MessageCommand.TP_Data, image.Take(128).ToArray());
+
+                // Paused and resumed with page 1 in flight: nothing more goes out until its BL_OK.
+                link.Send(MessageCommand.BL_Pause);
+                link.Send(MessageCommand.BL_Resume);
+                Assert.Empty(link.Pty.ReadAll(500));
+
+                // A garbled reply: after the drain the terminal asks again, and the repeated BL_OK
+                // confirms page 1.
+                link.Pty.Write(Encoding.ASCII.GetBytes("#"));
+                link.Expect(MessageCommand.TP_Again);
+                link.Send(MessageCommand.BL_OK);
+                link.Expect(MessageCommand.TP_Data, image.Skip(128).Take(128).ToArray());
+                stream.Abort();
+            }
+            File.Delete(file);
+        }
+
+        [Fact]
+        public void Download_StoppedWhileDraining_AsksForNoRepeat()
+        {
+            string file = Path.GetTempFileName();
+            ConfigManager.Instance.Values.General_CommandTimeout = 3000;
+            using (var link = new TerminalLink())
+            {
+                link.AcceptDownloadTo(file);
+                link.Send(MessageCommand.BL_BeginSend);
+                link.Expect(MessageCommand.TP_OK);
+
+                link.Pty.Write(Encoding.ASCII.GetBytes("#"));
+                System.Threading.Thread.Sleep(300);   // the stray byte is read alone: the drain starts
+                link.Send(MessageCommand.BL_Error);
+                Assert.True(link.WaitFor("Stopped"));
+                Assert.Empty(link.Pty.ReadAll(1500));
+            }
+            File.Delete(file);
+        }
+
+        [Fact]
         public void Download_WhenTheDeviceFallsSilent_TimesOutAndFreesThePort()
         {
             string file = Path.GetTempFileName();
