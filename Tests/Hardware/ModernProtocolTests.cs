@@ -64,6 +64,33 @@ namespace VELDANIA.Tests.Hardware
         }
 
         [Fact]
+        public void Disconnect_WhileConnecting_StopsTheConnectTimeout()
+        {
+            using (var link = new AmplifierLink(AmplifierType.VELDANIA600S))
+            {
+                link.Controller.Connect(link.Pty.SlaveName);
+                link.Controller.Disconnect();
+
+                Assert.False(link.WaitFor("ConnectionTimeout", 5500));
+                Assert.Equal(new[] { "Connecting", "Disconnecting", "Disconnected" }, link.Events);
+            }
+        }
+
+        [Fact]
+        public void Connect_StatusFrameAheadOfTheAnswerInOneRead_StillConnects()
+        {
+            using (var link = new AmplifierLink(AmplifierType.VELDANIA600S))
+            {
+                link.Controller.Connect(link.Pty.SlaveName);
+                link.Pty.ReadAll();
+                // Telemetry still on from an earlier session: a status frame comes with the answer.
+                link.Pty.Write(Frame(0x2F, 68, (3, 0x50)).Concat(Frame(0x11, 30, (3, 1))).ToArray());
+
+                Assert.True(link.WaitFor("Connected"));
+            }
+        }
+
+        [Fact]
         public void StatusFrame_IsDecodedAndAcknowledged_AfterFrameWithBadChecksumIsSkipped()
         {
             using (var link = Connected())
@@ -171,6 +198,26 @@ namespace VELDANIA.Tests.Hardware
                 Assert.True(link.WaitFor("Disconnected", 3000));
                 Assert.False(link.Controller.Connection.IsConnected);
                 Assert.Equal(AckStatus + "-" + AckStatus + "-" + TelemetryOff, Hex(link.Pty.ReadAll()));
+            }
+        }
+
+        [Fact]
+        public void TurnOffStatus_AfterReconnect_DisconnectsAgain()
+        {
+            using (var link = Connected())
+            {
+                var turnOff = Frame(0x2F, 68, (3, 0xA0));
+                link.Pty.Write(turnOff);
+                Assert.True(link.WaitFor("Disconnected", 3000));
+
+                // Switched on again and reconnected, then turned off once more.
+                link.Controller.Connect(link.Pty.SlaveName);
+                link.Pty.ReadAll();
+                link.Pty.Write(Frame(0x11, 30, (3, 1)));
+                Assert.True(link.WaitFor("Connected", count: 2));
+                link.Pty.Write(turnOff);
+
+                Assert.True(link.WaitFor("Disconnected", 3000, 2));
             }
         }
     }

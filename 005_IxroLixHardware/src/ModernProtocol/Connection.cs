@@ -53,7 +53,14 @@ namespace IxroLix.Hardware.ModernProtocol
             // Calls made while already disconnecting or disconnected are ignored, so telemetry-off
             // is sent at most once per connection.
             if (ConnectionState != ConnectionState.Disconnected && ConnectionState != ConnectionState.Disconnecting)
+            {
+                // A disconnect while still connecting also ends the connect timeout, so it cannot
+                // fire later.
+                _TimeoutTimer?.Stop();
+                _TimeoutTimer?.Dispose();
+                _TimeoutTimer = null;
                 InternalDisconnect(false);
+            }
         }
 
         private void InternalDisconnect(bool silentlyDisconnect)
@@ -138,6 +145,8 @@ namespace IxroLix.Hardware.ModernProtocol
             _ShutdownTimer.Stop();
             _ShutdownTimer.Dispose();
             _ShutdownTimer = null;
+            // The sequence ends here, so a turn-off after a reconnect starts a new one.
+            _shutdownSequenceStarted = false;
 
             Disconnect();
         }
@@ -301,9 +310,9 @@ namespace IxroLix.Hardware.ModernProtocol
                 switch(item.MessageNumber)
                 {
                     case 0x2F:
-                        // This returns rather than breaks, so the rest of this batch is discarded
-                        // unless Connected.
-                        if (ConnectionState != ConnectionState.Connected) return;
+                        // Unless Connected, this frame is skipped and the rest of the batch is
+                        // still processed.
+                        if (ConnectionState != ConnectionState.Connected) continue;
                         AmplifierStateMessage stateMessage = new AmplifierStateMessage(item.MessageData);
                         _currentState = stateMessage.state;
                         OnStatusChanged();
@@ -315,7 +324,7 @@ namespace IxroLix.Hardware.ModernProtocol
                             BeginShutdownSequence();
                         break;
                     case 0x27:
-                        if (ConnectionState != ConnectionState.Connected) return;
+                        if (ConnectionState != ConnectionState.Connected) continue;
                         AmplifierBandStateMessage bandStateMessage = new AmplifierBandStateMessage(item.MessageData);
                         _currentBandState = bandStateMessage.state;
                         OnBandStatusChanged();
