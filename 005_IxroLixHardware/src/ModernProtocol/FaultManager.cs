@@ -116,10 +116,10 @@ namespace IxroLix.Hardware.ModernProtocol
 			_FaultCodes.Add(42, new FaultCode(42, "BIAS_1A = [d]V SHOULD BE ZERO", "BIAS_1A = [d]V SHOULD BE ZERO", FaultSeverity.hardfault, FaultCode.DataUnits.Volts));
 			_FaultCodes.Add(41, new FaultCode(41, "BIAS_1D VOLTAGE ERROR", "BIAS_1D VOLTAGE ERROR", FaultSeverity.softfault, FaultCode.DataUnits.none));
 			_FaultCodes.Add(40, new FaultCode(40, "BIAS_1C VOLTAGE ERROR", "BIAS_1C VOLTAGE ERROR", FaultSeverity.softfault, FaultCode.DataUnits.none));
-			_FaultCodes.Add(55, new FaultCode(55, "BIAS_1D = …V SHOULD BE ZERO", "BIAS_1D = …V SHOULD BE ZERO", FaultSeverity.hardfault, FaultCode.DataUnits.none));
-			_FaultCodes.Add(54, new FaultCode(54, "BIAS_1C = …V SHOULD BE ZERO", "BIAS_1C = …V SHOULD BE ZERO", FaultSeverity.hardfault, FaultCode.DataUnits.none));
-			_FaultCodes.Add(53, new FaultCode(53, "BIAS_1B = …V SHOULD BE ZERO", "BIAS_1B = …V SHOULD BE ZERO", FaultSeverity.hardfault, FaultCode.DataUnits.none));
-			_FaultCodes.Add(52, new FaultCode(52, "BIAS_1A = …V SHOULD BE ZERO", "BIAS_1A = …V SHOULD BE ZERO", FaultSeverity.hardfault, FaultCode.DataUnits.none));
+			_FaultCodes.Add(55, new FaultCode(55, "BIAS_1D = [d]V SHOULD BE ZERO", "BIAS_1D = [d]V SHOULD BE ZERO", FaultSeverity.hardfault, FaultCode.DataUnits.Volts));
+			_FaultCodes.Add(54, new FaultCode(54, "BIAS_1C = [d]V SHOULD BE ZERO", "BIAS_1C = [d]V SHOULD BE ZERO", FaultSeverity.hardfault, FaultCode.DataUnits.Volts));
+			_FaultCodes.Add(53, new FaultCode(53, "BIAS_1B = [d]V SHOULD BE ZERO", "BIAS_1B = [d]V SHOULD BE ZERO", FaultSeverity.hardfault, FaultCode.DataUnits.Volts));
+			_FaultCodes.Add(52, new FaultCode(52, "BIAS_1A = [d]V SHOULD BE ZERO", "BIAS_1A = [d]V SHOULD BE ZERO", FaultSeverity.hardfault, FaultCode.DataUnits.Volts));
 			// Some texts repeat with a different severity, for example 50 is a hard fault where 30
 			// with the same message is a warning. Severity has to be read from the code, not
 			// inferred from the message.
