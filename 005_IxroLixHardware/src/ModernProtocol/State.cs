@@ -182,10 +182,11 @@ namespace IxroLix.Hardware.ModernProtocol
 
         }
         /// <summary>
-        /// Scaling rules. Powers, dissipation, VCC26 and HV are in tenths. SWR is in hundredths
-        /// (raw 150 gives 1.50). ID1 and ID2 are in thousandths (raw 2500 gives 2.5 A). VCC5,
-        /// temperatures, carrier frequency and biases are taken raw. Forward and reflected power
-        /// are read only in OperateTX and are 0 in every other mode, whatever bytes 22 to 25 hold.
+        /// Scaling rules. Input and DC powers, dissipation, VCC26 and HV are in tenths. SWR is in
+        /// hundredths (raw 150 gives 1.50). ID1 and ID2 are in thousandths (raw 2500 gives 2.5 A).
+        /// VCC5, temperatures, carrier frequency, biases and the forward and reflected power (whole
+        /// watts) are taken raw. Forward and reflected power are read only in OperateTX and are 0 in
+        /// every other mode, whatever bytes 22 to 25 hold.
         /// </summary>
         public State(byte [] Amplifier_Status_MessageData)
         {
