@@ -23,7 +23,6 @@ namespace VELDANIA.Terminal.Communicator
 		/// </summary>
 		public ConfigManager()
 		{			
-			Values.SerialPort_Port = string.Empty;
 			SetDefaults();
 			try
 			{
@@ -32,15 +31,13 @@ namespace VELDANIA.Terminal.Communicator
 			catch { }
 		}
 
+		/// <summary>
+		/// Configuration's field initialisers hold the defaults, the same ones that fields missing
+		/// from a loaded file keep.
+		/// </summary>
 		public void SetDefaults()
 		{
-			Values.General_CommandTimeout = 3000;
-			Values.General_LocalEcho = false;
-			Values.General_QueryVersionOnConnect = true;
-			Values.SerialPort_BaudRate = 38400;
-			Values.SerialPort_Parity = System.IO.Ports.Parity.None;
-			Values.SerialPort_StopBits = System.IO.Ports.StopBits.One;
-			Values.SerialPort_DataBits = 8;
+			Values = new Configuration();
 		}
 
 		private void _InitConfig()
@@ -72,7 +69,7 @@ namespace VELDANIA.Terminal.Communicator
 			try
 			{
 				// Deserialize replaces Values with a new object, so fields missing from the file
-				// fall back to Configuration's field initialisers, which hold SetDefaults' values.
+				// fall back to Configuration's field initialisers, which are the defaults.
 				XmlSerializer xs = (XmlSerializer)new XmlSerializer(Values.GetType());
 				XmlReaderSettings settings = new XmlReaderSettings();
 				// DTDs and external resolution are off so the file cannot pull in other content.
