@@ -109,16 +109,7 @@ namespace VELDANIA.Tests.Terminal
             ConfigManager.Instance.Values.General_CommandTimeout = 3000;
             using (var link = new TerminalLink())
             {
-                UploadBinaryStream stream = null;
-                link.Port.UploadRequest += (s, e) => stream = link.Port.GetUploadFileStream();
-
-                link.Send(MessageCommand.BL_UploadRequest);
-                link.Expect(MessageCommand.TP_OK);
-                link.Watch(stream);
-                stream.Filename = file;
-                stream.Start();
-
-                link.Expect(MessageCommand.TP_BeginSend);
+                StartUpload(link, file);
                 for (int pos = 0; pos < image.Length; pos += 128)
                 {
                     link.Send(MessageCommand.BL_OK);
@@ -133,6 +124,25 @@ namespace VELDANIA.Tests.Terminal
                     link.Events.Where(n => n != "Start"));
             }
             File.Delete(file);
+        }
+
+        /// <summary>
+        /// The device asks for a file and, as the upload dialog does, the watched stream starts
+        /// sending this one: returned once TP_BeginSend is on the line.
+        /// </summary>
+        private static UploadBinaryStream StartUpload(TerminalLink link, string file)
+        {
+            UploadBinaryStream stream = null;
+            link.Port.UploadRequest += (s, e) => stream = link.Port.GetUploadFileStream();
+
+            link.Send(MessageCommand.BL_UploadRequest);
+            link.Expect(MessageCommand.TP_OK);
+            link.Watch(stream);
+            stream.Filename = file;
+            stream.Start();
+
+            link.Expect(MessageCommand.TP_BeginSend);
+            return stream;
         }
 
         [Fact]
@@ -170,13 +180,7 @@ namespace VELDANIA.Tests.Terminal
             ConfigManager.Instance.Values.General_CommandTimeout = 3000;
             using (var link = new TerminalLink())
             {
-                UploadBinaryStream stream = null;
-                link.Port.UploadRequest += (s, e) => stream = link.Port.GetUploadFileStream();
-                link.Send(MessageCommand.BL_UploadRequest);
-                link.Expect(MessageCommand.TP_OK);
-                stream.Filename = file;
-                stream.Start();
-                link.Expect(MessageCommand.TP_BeginSend);
+                UploadBinaryStream stream = StartUpload(link, file);
                 link.Send(MessageCommand.BL_OK);
                 link.Expect(MessageCommand.TP_Data, image.Take(128).ToArray());
 
