@@ -1,6 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 using System.Runtime.InteropServices;
+using System.Text;
 using System.Threading;
 
 namespace VELDANIA.Tests
@@ -19,6 +22,7 @@ namespace VELDANIA.Tests
         [DllImport("libc", SetLastError = true)] private static extern int write(int fd, byte[] buf, IntPtr count);
         [DllImport("libc", SetLastError = true)] private static extern int poll(PollFd[] fds, uint nfds, int timeout);
         [DllImport("libc", SetLastError = true)] private static extern int close(int fd);
+        [DllImport("libc", SetLastError = true)] private static extern int readlink(string path, byte[] buf, IntPtr size);
 
         [StructLayout(LayoutKind.Sequential)]
         private struct PollFd { public int fd; public short events; public short revents; }
@@ -64,6 +68,20 @@ namespace VELDANIA.Tests
                 for (int i = 0; i < n; i++) got.Add(buf[i]);
             }
             return got.ToArray();
+        }
+
+        /// <summary>
+        /// Whether this process still holds SlaveName open, as a port that was never closed does
+        /// (once the master is closed, the fd's link reads "SlaveName (deleted)").
+        /// </summary>
+        public bool SlaveIsOpenHere()
+        {
+            var buf = new byte[256];
+            return Directory.GetFiles("/proc/self/fd").Any(fd =>
+            {
+                int n = readlink(fd, buf, (IntPtr)buf.Length);
+                return n > 0 && Encoding.ASCII.GetString(buf, 0, n).Split(' ')[0] == SlaveName;
+            });
         }
 
         public void Dispose()

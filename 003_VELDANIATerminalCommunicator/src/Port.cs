@@ -773,8 +773,17 @@ namespace VELDANIA.Terminal.Communicator
                 {
                     if (_Port != null && _Port.IsOpen)
                     {
-                        _Port.DiscardOutBuffer();
-                        _Port.DiscardInBuffer();
+                        // A device that is gone (unplugged or powered off) fails the discards;
+                        // the port is still closed and the threads below still stopped.
+                        try
+                        {
+                            _Port.DiscardOutBuffer();
+                            _Port.DiscardInBuffer();
+                        }
+                        catch (System.IO.IOException)
+                        {
+                            //nothing left to discard
+                        }
                         _Port.Close();
                     }
                 }

@@ -240,5 +240,16 @@ namespace VELDANIA.Tests.Terminal
             ConfigManager.Instance.Values.General_CommandTimeout = 3000;
             File.Delete(file);
         }
+
+        [Fact]
+        public void Disconnect_AfterTheDeviceWentAway_StillClosesThePort()
+        {
+            var link = new TerminalLink();
+            link.Pty.Dispose();
+
+            link.Port.Disconnect();
+
+            Assert.False(link.Pty.SlaveIsOpenHere());
+        }
     }
 }
