@@ -244,6 +244,7 @@ namespace VELDANIA.Tests.Terminal
         [Fact]
         public void Disconnect_AfterTheDeviceWentAway_StillClosesThePort()
         {
+            // No using: the device side is closed here already, and Dispose would close it again.
             var link = new TerminalLink();
             link.Pty.Dispose();
 
