@@ -2,7 +2,7 @@
 # Stand-in for the amplifier hardware (600S/1200S "modern protocol", 2000A legacy) on its serial port.
 # The amplifier is a serial device that is not rebuilt: this is a plain stand-in, not the device's firmware.
 # It opens a pseudo-terminal, links its slave as /dev/COM<n> and speaks the protocol exactly as
-# 005_IxroLixHardware/src/ModernProtocol reads and writes it (Connection.DecodeMessage, Command.GetMessageFrame,
+# IxroLix.Hardware/ModernProtocol reads and writes it (Connection.DecodeMessage, Command.GetMessageFrame,
 # State, BandState, HardwareInfo). Needs root for /dev. Start: python3 amplifier.py [--port 3] [--model 1200S]
 import argparse
 import os

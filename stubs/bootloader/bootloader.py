@@ -1,8 +1,8 @@
 #!/usr/bin/env python3
-# Stand-in for the device with its bootloader, which the terminal (002_VELDANIA) talks to on its serial
+# Stand-in for the device with its bootloader, which the terminal (VELDANIA.Terminal) talks to on its serial
 # port. The device is not rebuilt: this is a plain stand-in, not its firmware.
 # It opens a pseudo-terminal, links its slave as /dev/ttyUSB<n> (a name Mono's SerialPort.GetPortNames
-# lists) and speaks the 0xAA frame protocol as 003_VELDANIATerminalCommunicator (Port, Message,
+# lists) and speaks the 0xAA frame protocol as VELDANIA.Terminal.Communicator (Port, Message,
 # DownloadBinaryStream, UploadBinaryStream) reads and writes it:
 #   plain text is echoed (control codes as ^A, ^C, ...); TP_SuspendTelemetric, TP_BLMode,
 #   TP_ResumeTelemetric and TP_Reset get BL_OK; TP_VersionRequest gets a 12-byte BL_VersionResponse;

@@ -1,7 +1,7 @@
 #!/usr/bin/env python3
 # Stand-in for a logging program (N1MM Logger+, DXLog, Logger32) broadcasting its radio state: sends one UDP
 # "RadioInfo" XML packet, as N1MM Logger+ documents it, to 127.0.0.1 (default port 12060), the packets
-# 001_IxroLix/src/IxroLix/Interfaces/LoggerInterface.cs listens for, with the fields it reads. <TXFreq> is in
+# DaltaLin/IxroLix/Interfaces/LoggerInterface.cs listens for, with the fields it reads. <TXFreq> is in
 # units of 10 Hz.
 # Start: python3 loggersender.py [--app N1MM] [--radio 1] [--port 12060] MHZ     e.g. ... --app DXLog 14.074
 import argparse
