@@ -70,7 +70,7 @@ namespace VELDANIA.Terminal.Communicator
 			{
 				// Deserialize replaces Values with a new object, so fields missing from the file
 				// fall back to Configuration's field initialisers, which are the defaults.
-				XmlSerializer xs = (XmlSerializer)new XmlSerializer(Values.GetType());
+				XmlSerializer xs = new XmlSerializer(Values.GetType());
 				XmlReaderSettings settings = new XmlReaderSettings();
 				// DTDs and external resolution are off so the file cannot pull in other content.
 				settings.DtdProcessing = DtdProcessing.Prohibit;
@@ -94,7 +94,7 @@ namespace VELDANIA.Terminal.Communicator
 			FileStream fs = new FileStream(_ConfigFile, System.IO.FileMode.Create);
 			try
 			{
-				XmlSerializer xs = (XmlSerializer)new XmlSerializer(Values.GetType());
+				XmlSerializer xs = new XmlSerializer(Values.GetType());
 				xs.Serialize(fs, Values);
 			}
 			catch (System.Exception ex)

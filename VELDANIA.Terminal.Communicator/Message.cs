@@ -156,11 +156,10 @@ namespace VELDANIA.Terminal.Communicator
 		#endregion
 		public virtual byte[] ToByteArray()
 		{
-			int msgLength = this.Length;
-			byte[] ivRetVal = new byte[msgLength];
+			byte[] ivRetVal = new byte[this.Length];
 			ivRetVal[0x00] = 0xAA;
 			ivRetVal[0x01] = (byte)this.Command;
-			ivRetVal[0x02] = (byte)this.Length;
+			ivRetVal[0x02] = this.Length;
 			if (Payload.Length > 0)
 				Buffer.BlockCopy(this.Payload, 0x00, ivRetVal, 0x03, Payload.Length);
 			ivRetVal[0x03 + Payload.Length] = Checksum;

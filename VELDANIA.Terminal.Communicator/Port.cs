@@ -30,7 +30,7 @@ namespace VELDANIA.Terminal.Communicator
         #region BLVersionChanged
 
         /// <summary>
-        /// Raised on every set of BLVersion. _Disconect clears the field directly, so it is not
+        /// Raised on every set of BLVersion. _Disconnect clears the field directly, so it is not
         /// raised there.
         /// </summary>
         public event EventHandler BLVersionChanged;
@@ -118,7 +118,7 @@ namespace VELDANIA.Terminal.Communicator
 
         #endregion
 
-        #region Loger
+        #region Logger
 
         private ILog _Logger = log4net.LogManager.GetLogger(typeof(Port));
 
@@ -140,14 +140,14 @@ namespace VELDANIA.Terminal.Communicator
         /// <summary>
         /// Partial frame being assembled by the receiver. Null means the parser is between frames.
         /// </summary>
-        private byte[] _CurrentCommand;
+        private byte[] _CurrentFrame;
         /// <summary>
         /// Last command sent other than TP_Again. Replies are matched against it.
         /// </summary>
         private Message _CurrentMessage;
-        private object _CurrentCommandLock = new object();
+        private object _CurrentFrameLock = new object();
         private object _CurrentMessageLock = new object();
-        private int _CurrentCommandPointer;
+        private int _CurrentFramePointer;
 
         private volatile Boolean _SenderRunning = true;
         private volatile Boolean _ReceiverRunning = true;
@@ -189,14 +189,14 @@ namespace VELDANIA.Terminal.Communicator
 
 
 
-        #region Thread receiver: _PortSender
+        #region Thread sender: _PortSender
         private void _PortSender()
         {
             try
             {
                 while (_SenderRunning)
                 {
-                    // Writes happen under _PortLock so Connect and _Disconect cannot close or
+                    // Writes happen under _PortLock so Connect and _Disconnect cannot close or
                     // replace the port mid-write.
                     lock (_PortLock)
                     {
@@ -275,15 +275,13 @@ namespace VELDANIA.Terminal.Communicator
         #region public static string[] GetPortNames()
         public static string[] GetPortNames()
         {
-            List<string> list = new List<string>();
-            list.AddRange(SerialPort.GetPortNames());
-            return list.ToArray();
+            return SerialPort.GetPortNames();
         }
 
         #endregion
 
 
-        #region public Port(ConfigManager configManager)
+        #region public void Connect(ConfigManager c)
         /// <summary>
         /// Replaces any existing connection. Old threads are aborted and the old port closed before
         /// the new port opens.
@@ -299,10 +297,10 @@ namespace VELDANIA.Terminal.Communicator
                     throw new Exception("Invalid COM port");
 
                 // Drops a half-received frame so bytes from the new port do not complete it.
-                lock (_CurrentCommandLock)
+                lock (_CurrentFrameLock)
                 {
-                    _CurrentCommand = null;
-                    _CurrentCommandPointer = 0;
+                    _CurrentFrame = null;
+                    _CurrentFramePointer = 0;
                 }
                 lock (_PortLock)
                 {
@@ -414,7 +412,7 @@ namespace VELDANIA.Terminal.Communicator
                             catch (Exception e)
                             {
                                 // Any other parse failure tears down the whole connection.
-                                _Disconect();
+                                _Disconnect();
 
                                 _Logger.ErrorFormat("Read: {0}", e.ToString());
                                 return;
@@ -431,7 +429,7 @@ namespace VELDANIA.Terminal.Communicator
                 if (_ReceiverRunning)
                 {
                     _Logger.ErrorFormat("Read: {0}", e.Message);
-                    _Disconect();
+                    _Disconnect();
                 }
             }
         }
@@ -504,34 +502,34 @@ namespace VELDANIA.Terminal.Communicator
             _Logger.Debug("Received(RAW): " + BitConverter.ToString(b));
             byte[] text = new byte[b.Length];
             int textCount = 0;
-            lock (_CurrentCommandLock)            
+            lock (_CurrentFrameLock)            
             {
                 for (int i = 0; i < b.Length; i++)		
                 {
-                    if (_CurrentCommand != null)
+                    if (_CurrentFrame != null)
                     {
                         // A frame that reaches 256 bytes is dropped together with the rest of this
                         // chunk.
-                        if (_CurrentCommandPointer >= _CurrentCommand.Length)
+                        if (_CurrentFramePointer >= _CurrentFrame.Length)
                         {
-                            _CurrentCommand = null;
-                            _CurrentCommandPointer = 0;
+                            _CurrentFrame = null;
+                            _CurrentFramePointer = 0;
 
                             _Logger.ErrorFormat("Packet too long or incorrect length");
                             return;
                         }
                         
-                        _CurrentCommand[_CurrentCommandPointer++] = b[i];
+                        _CurrentFrame[_CurrentFramePointer++] = b[i];
                         
                         // The length byte is available only once three bytes are in.
-                        if (_CurrentCommandPointer > 2)
+                        if (_CurrentFramePointer > 2)
                         {
-                            if (_CurrentCommand[2] == _CurrentCommandPointer)
+                            if (_CurrentFrame[2] == _CurrentFramePointer)
                             {
                                 // Copies out exactly the declared length, so the 256-byte work
                                 // buffer can be reused.
-                                byte[] command = new byte[_CurrentCommand[2]];
-                                Buffer.BlockCopy(_CurrentCommand, 0, command, 0, command.Length);
+                                byte[] command = new byte[_CurrentFrame[2]];
+                                Buffer.BlockCopy(_CurrentFrame, 0, command, 0, command.Length);
                                 
                                 try
                                 {
@@ -545,23 +543,23 @@ namespace VELDANIA.Terminal.Communicator
                                 catch (Exception e)
                                 {
                                     _Logger.ErrorFormat("OnCommandArrived: {0}", e.Message);
-                                    _CurrentCommand = null;
-                                    _CurrentCommandPointer = 0;
+                                    _CurrentFrame = null;
+                                    _CurrentFramePointer = 0;
                                     return;
                                 }
                                 
-                                _CurrentCommand = null;
-                                _CurrentCommandPointer = 0;
+                                _CurrentFrame = null;
+                                _CurrentFramePointer = 0;
                             }
                         }
                     }
                     else if (b[i] == 0xAA)
                     {
                         // Frames may span several reads. The partial frame persists in
-                        // _CurrentCommand between calls.
-                        _CurrentCommand = new byte[256];
-                        _CurrentCommandPointer = 0;
-                        _CurrentCommand[_CurrentCommandPointer++] = b[i];
+                        // _CurrentFrame between calls.
+                        _CurrentFrame = new byte[256];
+                        _CurrentFramePointer = 0;
+                        _CurrentFrame[_CurrentFramePointer++] = b[i];
                     }
                     else if (b[i] != 0 && b[i] != 13)
                         text[textCount++] = b[i];
@@ -725,13 +723,13 @@ namespace VELDANIA.Terminal.Communicator
         {
             this._Status = PortStatus.Initialized;
 
-            // The version request is sent before BLActivated fires. GetVersionRequest throws if a
+            // The version request is sent before BLActivated fires. SendVersionRequest throws if a
             // stream is active.
             if (this._ConfigManager != null)
             {
                 if (this._ConfigManager.Values.General_QueryVersionOnConnect)
                 {
-                    this.GetVersionRequest();
+                    this.SendVersionRequest();
                 }
             }
 
@@ -760,8 +758,8 @@ namespace VELDANIA.Terminal.Communicator
         }
         #endregion
 
-        #region private void _Disconect()
-        private void _Disconect()
+        #region private void _Disconnect()
+        private void _Disconnect()
         {   
             try
             {
@@ -849,7 +847,7 @@ namespace VELDANIA.Terminal.Communicator
                     this._DeactivateARE.WaitOne(333);
                     
                 }
-                this._Disconect();
+                this._Disconnect();
             }
         }
         #endregion
@@ -878,7 +876,7 @@ namespace VELDANIA.Terminal.Communicator
             if (this._CurrentStream != null)
                 throw new Exception("Could not perform operation at this state");
             this._CurrentStream = BinaryStream.CreateStream(StreamType.Upload, this);
-            this._CurrentStream.Stopped += new EventHandler(_CurrentStream_Completed);
+            this._CurrentStream.Stopped += new EventHandler(_CurrentStream_Stopped);
             return this._CurrentStream as UploadBinaryStream;
         }
         #endregion
@@ -889,27 +887,26 @@ namespace VELDANIA.Terminal.Communicator
             if (this._CurrentStream != null)
                 throw new Exception("Could not perform operation at this state");
             this._CurrentStream = BinaryStream.CreateStream(StreamType.Download, this);
-            this._CurrentStream.Stopped += new EventHandler(_CurrentStream_Completed);
+            this._CurrentStream.Stopped += new EventHandler(_CurrentStream_Stopped);
             return this._CurrentStream as DownloadBinaryStream;
         }
         #endregion
 
-        #region public void GetVersionRequest()
-        public void GetVersionRequest()
+        #region public void SendVersionRequest()
+        public void SendVersionRequest()
         {
             if (this._CurrentStream != null)
                 throw new Exception("Could not perform operation at this state");
-            Message msg = new Message(MessageCommand.TP_VersionRequest);
-            this.Send(msg);
+            this.Send(new Message(MessageCommand.TP_VersionRequest));
         }
         #endregion
 
         /// <summary>
         /// Unsubscribes so the finished stream no longer holds this handler.
         /// </summary>
-        private void _CurrentStream_Completed(object sender, EventArgs e)
+        private void _CurrentStream_Stopped(object sender, EventArgs e)
         {
-            this._CurrentStream.Stopped -= new EventHandler(_CurrentStream_Completed);
+            this._CurrentStream.Stopped -= new EventHandler(_CurrentStream_Stopped);
             this._CurrentStream = null;
         }
 
@@ -925,22 +922,21 @@ namespace VELDANIA.Terminal.Communicator
                     throw new Exception("Serial port is not connected");
             }
             // ASCII encoding turns characters outside 0-127 into '?'.
-            byte[] b = Encoding.ASCII.GetBytes(s);
-            this.Send(b);
+            this.Send(Encoding.ASCII.GetBytes(s));
         }
         #endregion
 
 
-        #region public void Send(byte[] msg)
+        #region public void Send(byte[] data)
         /// <summary>
         /// Only queues the bytes. The sender thread writes them later, so write errors never reach
         /// the caller.
         /// </summary>
-        public void Send(byte[] msg)
+        public void Send(byte[] data)
         {
             lock (_MessageQueue)
             {
-                _MessageQueue.Enqueue(msg);
+                _MessageQueue.Enqueue(data);
                 _SenderEvent.Set();
             }
         }
