@@ -314,11 +314,11 @@ namespace IxroLix.Hardware
       else
       {
         // Integer division truncates to whole kHz, so 14,074,999 Hz becomes 14074, not 14075.
-        ModernProtocol.BandSegment bd = ModernProtocol.BandSegment.GetSegmentFromFrequency(FrequencyHz / 1000);
+        ModernProtocol.BandSegment segment = ModernProtocol.BandSegment.GetSegmentFromFrequency(FrequencyHz / 1000);
         // If no segment covers the frequency, nothing is sent and the caller is not told.
-        if (bd != null)
+        if (segment != null)
           ((ModernProtocol.Connection)Connection)
-            .SendCommand(new ModernProtocol.Commands.CommandSetBand(bd.SegmentID));
+            .SendCommand(new ModernProtocol.Commands.CommandSetBand(segment.SegmentID));
       }
 
     }

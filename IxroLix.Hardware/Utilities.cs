@@ -4,18 +4,13 @@ namespace IxroLix.Hardware
     {
         public static int CombineLowHighByte(byte LowByte, byte HighByte)
         {
-            int retVal;
-
-            retVal = HighByte;
             // The high byte fills bits 8-15, so low 0x34 with high 0x12 gives 0x1234.
-            retVal = (retVal << 8) | LowByte;
-
-            return retVal;
+            return (HighByte << 8) | LowByte;
         }
 
         public static double KelvinToCelsius(int Kelvin)
         {
-            return (double)Kelvin-273.15;
+            return Kelvin-273.15;
         }
     }
 }

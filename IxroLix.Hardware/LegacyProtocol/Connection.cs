@@ -30,12 +30,12 @@ namespace IxroLix.Hardware.LegacyProtocol
         /// <summary>
         /// amplifier's own Network address
         /// </summary>
-        private int m_VELDANIANetworkAmplifierAddress = (65) & 0xFF;
+        private int m_VELDANIANetworkAmplifierAddress = 65 & 0xFF;
 
         /// <summary>
         /// connection to amplifier's Net address
         /// </summary>
-        private int m_VELDANIANetworkConnectionAddress = (113) & 0xFF;
+        private int m_VELDANIANetworkConnectionAddress = 113 & 0xFF;
 
         /// <summary>
         /// true while the data queue is being processed
@@ -66,9 +66,9 @@ namespace IxroLix.Hardware.LegacyProtocol
             //sort according to serial parameters
             _serialPort.PortName = _COMPort;
 
-            _serialPort.BaudRate = (int)9600;
+            _serialPort.BaudRate = 9600;
             _serialPort.StopBits = StopBits.One;
-            _serialPort.DataBits = (int)8;
+            _serialPort.DataBits = 8;
             _serialPort.Parity = Parity.None;
         }
 
@@ -174,9 +174,7 @@ namespace IxroLix.Hardware.LegacyProtocol
                     byte[] msg;
                     // Another thread can empty the ConcurrentQueue between the Count check and
                     // this call. A failed dequeue therefore ends the loop instead of throwing.
-                    bool notEmpty = _bufferQueue.TryDequeue(out msg);
-
-                    if (!notEmpty)
+                    if (!_bufferQueue.TryDequeue(out msg))
                         break;
 
                     // _Buffer must not be null here, because its Length is read before the resize.

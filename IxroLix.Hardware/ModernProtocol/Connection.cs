@@ -195,15 +195,15 @@ namespace IxroLix.Hardware.ModernProtocol
         {
             // At most five chunks are moved per call. The rest stay queued until the next data
             // event.
-            int maxIterations = 5;
-            int ticks = 0;
+            int maxChunks = 5;
+            int chunksMoved = 0;
             byte[] tempBuffer;
 
             if (_bufferQueue.Count > 0)
             {
                 do
                 {
-                    if (ticks>=maxIterations)
+                    if (chunksMoved>=maxChunks)
                     {
                         break;
                     }
@@ -216,7 +216,7 @@ namespace IxroLix.Hardware.ModernProtocol
                     int position = _Buffer.Length;
                     Array.Resize<byte>(ref _Buffer, _Buffer.Length + tempBuffer.Length);
                     Array.Copy(tempBuffer, 0, _Buffer, position, tempBuffer.Length);
-                    ticks++;
+                    chunksMoved++;
                 } while (_bufferQueue.Count>0);
             }
         }
@@ -233,7 +233,7 @@ namespace IxroLix.Hardware.ModernProtocol
             // byte is the checksum. For example, length 6 at i=10 covers bytes 10-15.
             for (int i=0; i<=_Buffer.GetUpperBound(0); i++)
             {
-                if (_Buffer[i] == 0x55)
+                if (_Buffer[i] == AmplifierMessage.MESSAGE_START)
                 {
                     // The length byte has not arrived yet, so the partial frame stays buffered for
                     // the next call.
@@ -307,9 +307,9 @@ namespace IxroLix.Hardware.ModernProtocol
                         _ShutdownTimer.Start();
                     }
                 }
-                switch(item.MessageNumber)
+                switch(item.MessageType)
                 {
-                    case 0x2F:
+                    case AmplifierMessage.MessageTypeEnum.AMPLIFIER_STATUS:
                         // Unless Connected, this frame is skipped and the rest of the batch is
                         // still processed.
                         if (ConnectionState != ConnectionState.Connected) continue;
@@ -323,15 +323,14 @@ namespace IxroLix.Hardware.ModernProtocol
                         if (_currentState.Mode == State.AmplifierMode.TurnOffProcedure && !_shutdownSequenceStarted)
                             BeginShutdownSequence();
                         break;
-                    case 0x27:
+                    case AmplifierMessage.MessageTypeEnum.ANTENNA_NUMBER_SELECTED_BAND_BAND_BORDERS:
                         if (ConnectionState != ConnectionState.Connected) continue;
                         AmplifierBandStateMessage bandStateMessage = new AmplifierBandStateMessage(item.MessageData);
                         _currentBandState = bandStateMessage.state;
                         OnBandStatusChanged();
                         break;
-                    case 0x11:
-                        HardwareInfo hw = new HardwareInfo(item.MessageData);
-                        _hardwareInfo = hw;
+                    case AmplifierMessage.MessageTypeEnum.AMPLIFIER_PCB_VERSIONS:
+                        _hardwareInfo = new HardwareInfo(item.MessageData);
                         // Hardware info is stored in any state, but it completes a connect only
                         // while Connecting.
                         if (ConnectionState == ConnectionState.Connecting)
@@ -348,8 +347,8 @@ namespace IxroLix.Hardware.ModernProtocol
                         }
                         break;
                     // These are acknowledged above but otherwise ignored.
-                    case 0x01:
-                    case 0x21:
+                    case AmplifierMessage.MessageTypeEnum.REPLY_TO_THE_WRONG_RECEIVED_MESSAGE:
+                    case AmplifierMessage.MessageTypeEnum.ERROR_CODE:
                     break;
                     default:
                         Debug.WriteLine(item.ToString());

@@ -194,7 +194,7 @@ namespace IxroLix.Hardware.ModernProtocol
             Mode = (AmplifierMode)(Amplifier_Status_MessageData[3] >> 4);
             // This check must follow the shift. 0xA2 >> 4 is 10, which would otherwise decode as
             // TurnOffProcedure.
-            if (Amplifier_Status_MessageData[3] == 162) Mode=AmplifierMode.ExraCoolingState;
+            if (Amplifier_Status_MessageData[3] == (byte)AmplifierMode.ExraCoolingState) Mode=AmplifierMode.ExraCoolingState;
 
             //Check FLAGS VALUE
             byte FLAGS1 = Amplifier_Status_MessageData[4];

@@ -11,8 +11,8 @@ namespace IxroLix.Hardware.ModernProtocol.Commands
         }
         public override byte[] GetCommandContents()
         {
-            // Uses the same layout as CommandChangeMode. 0x0A equals its TurnOffProcedure value.
-            return new byte[] { 0x02, 0x00, 0x0A, 0x00 };
+            // Uses the same layout as CommandChangeMode.
+            return new byte[] { 0x02, 0x00, (byte)CommandChangeMode.AmplifierMode.TurnOffProcedure, 0x00 };
         }
     }
 }
