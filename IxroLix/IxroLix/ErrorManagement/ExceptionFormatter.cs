@@ -76,9 +76,9 @@ namespace IxroLix.ErrorManagement
         /// </summary>
         private static string CollectionToHtmlTable(Dictionary<string, string> Collection)
         {
-            string RowTemplate = "<td><FONT face=\"Arial\" size=\"2\"><!--VALUE--></FONT></TD>";
+            string CellTemplate = "<td><FONT face=\"Arial\" size=\"2\"><!--VALUE--></FONT></TD>";
 
-            string Output = ("<table width=\"100%\"> <TR bgcolor=\"#C0C0C0\">" + RowTemplate.Replace("<!--VALUE-->", " <B>Name</B>") + " " + RowTemplate.Replace("<!--VALUE-->", " <B>Value</B>") + "</tr>");
+            string Output = ("<table width=\"100%\"> <TR bgcolor=\"#C0C0C0\">" + CellTemplate.Replace("<!--VALUE-->", " <B>Name</B>") + " " + CellTemplate.Replace("<!--VALUE-->", " <B>Value</B>") + "</tr>");
 
             // An empty collection still produces a table, with a single "N/A" row. Only the local
             // parameter is reassigned, so the caller's dictionary stays empty.
@@ -90,12 +90,12 @@ namespace IxroLix.ErrorManagement
 
             foreach (var item in Collection)
             {
-                Output = Output + "<TR valign=\"top\" bgcolor=\"#EEEEEE\">" + RowTemplate.Replace("<!--VALUE-->", item.Key.ToString()) + " ";
+                Output = Output + "<TR valign=\"top\" bgcolor=\"#EEEEEE\">" + CellTemplate.Replace("<!--VALUE-->", item.Key.ToString()) + " ";
                 // A null value shows as "Unknown". An empty string shows as an empty cell.
                 if (item.Value == null)
-                    Output = Output + RowTemplate.Replace("<!--VALUE-->", "Unknown") + "</tr> ";
+                    Output = Output + CellTemplate.Replace("<!--VALUE-->", "Unknown") + "</tr> ";
                 else
-                     Output = Output + RowTemplate.Replace("<!--VALUE-->", item.Value.ToString()) + "</tr> ";
+                     Output = Output + CellTemplate.Replace("<!--VALUE-->", item.Value.ToString()) + "</tr> ";
             }
 
             Output = Output + "</table>";
@@ -143,7 +143,7 @@ namespace IxroLix.ErrorManagement
             HTML = HttpUtility.HtmlEncode(HTML);
 
             if (HTML.Length > 0)
-                HTML = HTML.Replace("<", "<").Replace("\r\n", "<br />").Replace("&", "&").Replace(" ", " ");
+                HTML = HTML.Replace("\r\n", "<br />");
             else
                 HTML = "";
             return HTML;
@@ -522,28 +522,28 @@ namespace IxroLix.ErrorManagement
             // Every public property of the runtime type is listed, so derived exception types
             // contribute their own fields automatically. Each property getter runs, and a getter
             // that throws will abort the report.
-            foreach (System.Reflection.PropertyInfo Propertie in Properties)
+            foreach (System.Reflection.PropertyInfo Property in Properties)
             {
                 // InnerException is skipped because it is rendered as the next level. StackTrace
                 // is skipped because it gets its own section below.
-                if (Propertie.Name != "InnerException" & Propertie.Name != "StackTrace")
+                if (Property.Name != "InnerException" & Property.Name != "StackTrace")
                 {
-                    if (Propertie.GetValue(Ex, null) == null)
+                    if (Property.GetValue(Ex, null) == null)
                     {
                         // A null property still gets a row, with an empty value, so the set of
                         // rows is the same for every instance of a type.
-                        Collection.Add(Propertie.Name, CleanHTML(""));
+                        Collection.Add(Property.Name, CleanHTML(""));
                     }
                     else
                     {
                         // A property named AdditionalInformation is expanded into one row per
                         // entry instead of one row for the whole collection. The cast throws if
                         // that property is of another type.
-                        if (Propertie.Name == "AdditionalInformation")
+                        if (Property.Name == "AdditionalInformation")
                         {
-                            if (Propertie.GetValue(Ex, null) != null)
+                            if (Property.GetValue(Ex, null) != null)
                             {
-                                NameValueCollection AdditionalInfo = (NameValueCollection)Propertie.GetValue(Ex, null);
+                                NameValueCollection AdditionalInfo = (NameValueCollection)Property.GetValue(Ex, null);
                                 if (AdditionalInfo.Count > 0)
                                 {
                                     int i;
@@ -559,7 +559,7 @@ namespace IxroLix.ErrorManagement
                         }
                         else
                         {
-                            Collection.Add(Propertie.Name, CleanHTML(Propertie.GetValue(Ex, null).ToString()));
+                            Collection.Add(Property.Name, CleanHTML(Property.GetValue(Ex, null).ToString()));
                         }
                     }
                 }
@@ -620,21 +620,21 @@ namespace IxroLix.ErrorManagement
 
             // Iterate Exception Properties
             System.Reflection.PropertyInfo[] Properties = Ex.GetType().GetProperties();
-            foreach (System.Reflection.PropertyInfo Propertie in Properties)
+            foreach (System.Reflection.PropertyInfo Property in Properties)
             {
-                if (Propertie.Name != "InnerException" & Propertie.Name != "StackTrace")
+                if (Property.Name != "InnerException" & Property.Name != "StackTrace")
                 {
-                    if (Propertie.GetValue(Ex, null) == null)
+                    if (Property.GetValue(Ex, null) == null)
                     {
-                        Collection.Add(Propertie.Name, "");
+                        Collection.Add(Property.Name, "");
                     }
                     else
                     {
-                        if (Propertie.Name == "AdditionalInformation")
+                        if (Property.Name == "AdditionalInformation")
                         {
-                            if (Propertie.GetValue(Ex, null) != null)
+                            if (Property.GetValue(Ex, null) != null)
                             {
-                                NameValueCollection AdditionalInfo = (NameValueCollection)Propertie.GetValue(Ex, null);
+                                NameValueCollection AdditionalInfo = (NameValueCollection)Property.GetValue(Ex, null);
                                 if (AdditionalInfo.Count > 0)
                                 {
                                     int i;
@@ -648,7 +648,7 @@ namespace IxroLix.ErrorManagement
                         }
                         else
                         {
-                            Collection.Add(Propertie.Name, Propertie.GetValue(Ex, null).ToString());
+                            Collection.Add(Property.Name, Property.GetValue(Ex, null).ToString());
                         }
                     }
                 }
