@@ -41,7 +41,7 @@ public partial class MainWindow : Gtk.Window
         _HandleMac();
         
         // Port events may be raised off the GTK thread, so each handler below posts its widget
-        // changes through InvokeIfRequired.
+        // changes through InvokeOnMainLoop.
         _SerialPort.TextArrived += new TextArrivedEventHandler(_SerialPort_TextArrived);
         _SerialPort.Connected += new EventHandler(_SerialPort_Connected);
         _SerialPort.BLActivated += new EventHandler(_SerialPort_BLActivated);
@@ -62,7 +62,7 @@ public partial class MainWindow : Gtk.Window
     /// Always queues the delegate on the GTK main loop, even when already on it, so the changes run
     /// later and never inline. A failure to queue is logged, not thrown.
     /// </summary>
-    public static void InvokeIfRequired(EventHandler e)
+    public static void InvokeOnMainLoop(EventHandler e)
     {
         try { Gtk.Application.Invoke(e); }
         catch (Exception ex) { _Logger.Error(ex.ToString()); }
@@ -106,7 +106,7 @@ public partial class MainWindow : Gtk.Window
 
     private void _SerialPort_Connected(object sender, EventArgs e)
     {
-        InvokeIfRequired(delegate(object _sender, EventArgs _e)
+        InvokeOnMainLoop(delegate(object _sender, EventArgs _e)
         {
             statusLabelConnectionState.Text = "Connected " + _SerialPort.ConnectionInfo;
             initializedStatusLabel.Text = "Not initialized";
@@ -136,7 +136,7 @@ public partial class MainWindow : Gtk.Window
 
     private void _SerialPort_BLActivated(object sender, EventArgs e)
     {
-        InvokeIfRequired(delegate(object _sender, EventArgs _e)
+        InvokeOnMainLoop(delegate(object _sender, EventArgs _e)
         {
             initializedStatusLabel.Text = "Initialized";
 
@@ -149,7 +149,7 @@ public partial class MainWindow : Gtk.Window
 
     private void _SerialPort_BLDeactivated(object sender, EventArgs e)
     {
-        InvokeIfRequired(delegate(object _sender, EventArgs _e)
+        InvokeOnMainLoop(delegate(object _sender, EventArgs _e)
         {
             initializedStatusLabel.Text = "Not initialized";
 
@@ -164,7 +164,7 @@ public partial class MainWindow : Gtk.Window
 
     private void _SerialPort_Disconnected(object sender, EventArgs e)
     {
-        InvokeIfRequired(delegate(object _sender, EventArgs _e)
+        InvokeOnMainLoop(delegate(object _sender, EventArgs _e)
         {
             statusLabelConnectionState.Text = "Not connected";
             initializedStatusLabel.Text = "Not initialized";
@@ -193,7 +193,7 @@ public partial class MainWindow : Gtk.Window
 
     private void _SerialPort_BLVersionChanged(object sender, EventArgs e)
     {
-        InvokeIfRequired(delegate(object _sender, EventArgs _e)
+        InvokeOnMainLoop(delegate(object _sender, EventArgs _e)
         {
             statusLabelVersion.Text = "Loader version: ";
             
@@ -212,7 +212,7 @@ public partial class MainWindow : Gtk.Window
 
     private void _SerialPort_DownloadRequest(object sender, EventArgs e)
     {
-        InvokeIfRequired(delegate(object _sender, EventArgs _e)
+        InvokeOnMainLoop(delegate(object _sender, EventArgs _e)
         {            
             // The stream is requested on the GTK thread when the queued delegate runs, not when
             // the event fires.
@@ -231,7 +231,7 @@ public partial class MainWindow : Gtk.Window
 
     private void _SerialPort_UploadRequest(object sender, EventArgs e)
     {
-        InvokeIfRequired(delegate(object _sender, EventArgs _e)
+        InvokeOnMainLoop(delegate(object _sender, EventArgs _e)
         {
             UploadFile dlg = new UploadFile(_SerialPort.GetUploadFileStream());
             
@@ -289,7 +289,7 @@ public partial class MainWindow : Gtk.Window
     /// </summary>
     private void HandleCancelKeyPressEvent (object sender, Gdk.EventKey e, System.ComponentModel.CancelEventArgs cea)
     {
-        if ((Gdk.Key)e.Key == Gdk.Key.Return)
+        if (e.Key == Gdk.Key.Return)
             SendText("\r\n");
         else if (Gdk.Keyval.ToUnicode(e.KeyValue) != 0)
             SendText(((char)Gdk.Keyval.ToUnicode(e.KeyValue)).ToString());
@@ -395,7 +395,7 @@ public partial class MainWindow : Gtk.Window
         // disconnect is discarded.
         if (_SerialPort.IsConnected == true)
         {
-            InvokeIfRequired(delegate(object sender, EventArgs e)
+            InvokeOnMainLoop(delegate(object sender, EventArgs e)
             {
                 textBoxTerminal.AppendText(text);
             });

@@ -97,18 +97,18 @@ namespace VELDANIA.Terminal.UI
 			// to 4).
 			comboParity.Active = (int)ConfigManager.Instance.Values.SerialPort_Parity;
 			
-			int stopbit_idx = 0;
+			int stopBitsIndex = 0;
 			// Only One and Two are shown; any other stop bits value falls back to the first entry.
 			switch(ConfigManager.Instance.Values.SerialPort_StopBits) 
 			{
 			case StopBits.One:
-				stopbit_idx = 0;
+				stopBitsIndex = 0;
 				break;
 			case StopBits.Two:
-				stopbit_idx = 1;
+				stopBitsIndex = 1;
 				break;
 			}
-			comboStopBits.Active = stopbit_idx;
+			comboStopBits.Active = stopBitsIndex;
 			
 			numericDataBits.Value = ConfigManager.Instance.Values.SerialPort_DataBits;
 			
@@ -121,7 +121,7 @@ namespace VELDANIA.Terminal.UI
 		/// Values are written straight into the shared config before Commit; Cancel skips this, so
 		/// nothing is changed.
 		/// </summary>
-		protected void OnButtonOkActivated(object sender, System.EventArgs e)
+		protected void OnButtonOkClicked(object sender, System.EventArgs e)
 		{
 			ConfigManager.Instance.Values.SerialPort_Port = comboPort.ActiveText;
 			// Convert.ToInt32 on a null ActiveText yields 0, and the texts in the list are all
@@ -130,13 +130,13 @@ namespace VELDANIA.Terminal.UI
 			ConfigManager.Instance.Values.SerialPort_Parity = (Parity)comboParity.Active;
 			
 			// Unmatched indices, including -1 for no selection, leave StopBits.None.
-			StopBits sbval = StopBits.None;
+			StopBits stopBits = StopBits.None;
 			switch(comboStopBits.Active)
 			{
-			case 0: sbval = StopBits.One; break;
-			case 1: sbval = StopBits.Two; break;
+			case 0: stopBits = StopBits.One; break;
+			case 1: stopBits = StopBits.Two; break;
 			}
-			ConfigManager.Instance.Values.SerialPort_StopBits = sbval;
+			ConfigManager.Instance.Values.SerialPort_StopBits = stopBits;
 			ConfigManager.Instance.Values.SerialPort_DataBits = (int)numericDataBits.Value;
 			
 			ConfigManager.Instance.Values.General_LocalEcho = checkBoxLocalEcho.Active;
@@ -378,7 +378,7 @@ namespace VELDANIA.Terminal.UI
 			this.Show();
 			// Ok is wired through Clicked after Show; the dialog response still closes via
 			// AddActionWidget.
-			buttonOk.Clicked += new EventHandler(OnButtonOkActivated);
+			buttonOk.Clicked += new EventHandler(OnButtonOkClicked);
 		}
 	}
 }

@@ -31,24 +31,24 @@ namespace VELDANIA.Terminal.UI
 			
 			// Delete and backspace are swallowed here so the received output cannot be erased
 			// locally.
-			if((int)evnt.Key == 65535) // delete
+			if(evnt.Key == Gdk.Key.Delete) // delete
 			{
 				return true;
 			}
 			
-			if((int)evnt.Key == 65288) // backspace
+			if(evnt.Key == Gdk.Key.BackSpace) // backspace
 			{
 				return true;
 			}
 			
-			// Modifieres
-			if((int)evnt.Key == 65507 || // Ctrl left
-			   (int)evnt.Key == 65508 || // Ctrl right
-			   (int)evnt.Key == 65513 || // Alt left
-			   (int)evnt.Key == 65514 || // Alt right
-			   (int)evnt.Key == 65505 || // Shift left
-			   (int)evnt.Key == 65506 || // Shift right
-			   (int)evnt.Key == 65509    // caps lock
+			// Modifiers
+			if(evnt.Key == Gdk.Key.Control_L || // Ctrl left
+			   evnt.Key == Gdk.Key.Control_R || // Ctrl right
+			   evnt.Key == Gdk.Key.Alt_L || // Alt left
+			   evnt.Key == Gdk.Key.Alt_R || // Alt right
+			   evnt.Key == Gdk.Key.Shift_L || // Shift left
+			   evnt.Key == Gdk.Key.Shift_R || // Shift right
+			   evnt.Key == Gdk.Key.Caps_Lock    // caps lock
 			   )
 				return base.OnKeyPressEvent(evnt);
 			
