@@ -29,7 +29,7 @@ namespace IxroLix
     {
         private static Session _Singleton;
         private ContextMenu _ContextMenu;
-        private MenuItem _RetryConnection;
+        private MenuItem _RetryConnectionMenuItem;
         private MenuItem _AboutMenuItem;
         private MenuItem _ConfigurationMenuItem;
         private MenuItem _ExitMenuItem;
@@ -42,7 +42,7 @@ namespace IxroLix
 
 
         private Semaphore SingleInstanceSemaphore = null;
-        private String m_MemoryMappedID;
+        private String m_InstanceID;
         private const int MAX_SESSION_INSTANCES = 1;
 
         private bool m_AllowMultiInstance = false;
@@ -72,7 +72,7 @@ namespace IxroLix
             GlobalHandlers.HookErrorHandling("bugs@errorreports.example", Assembly.GetExecutingAssembly().GetName().Version.ToString(), "VELDANIA Director Plus");
 
             //Setup the single instance cross process synchronisation event
-            SetupSingleInstanceSemaphores();
+            SetupSingleInstanceSemaphore();
 
             // Besides the splash screen, this creates the tray icon and the context menu that
             // later steps rely on.
@@ -321,9 +321,9 @@ namespace IxroLix
                 _ContextMenu.Dispose();
             }
 
-            if (_RetryConnection != null)
+            if (_RetryConnectionMenuItem != null)
             {
-                _RetryConnection.Dispose();
+                _RetryConnectionMenuItem.Dispose();
             }
 
             if (_AboutMenuItem != null)
@@ -409,7 +409,7 @@ namespace IxroLix
             _KeepOnTopMenuItem.Checked = SystemConfiguration.Instance.VELDANIAConfiguration.KeepWindowOnTop;
 
             _ControlPanelTypeMenuItem = new MenuItem("Control Panel Type");
-            _RetryConnection = new MenuItem("&Retry Connection");
+            _RetryConnectionMenuItem = new MenuItem("&Retry Connection");
 
             // Matches the disconnected state at startup; the controller's connection events toggle
             // these afterwards.
@@ -685,19 +685,19 @@ namespace IxroLix
         /// keeps it in the current logon session's namespace, and the major.minor part of the ID
         /// lets different versions run side by side.
         /// </summary>
-        private void SetupSingleInstanceSemaphores()
+        private void SetupSingleInstanceSemaphore()
         {
-            //Create the memory mapped file identifier.
+            //Create the instance identifier.
             //This is a combination of the applications GUID and its major.minor revision number.
             //This makes sure that different versions can still run side by side.
 
             String Identifier = GetApplicationInstanceID(Assembly.GetCallingAssembly());
 
-            m_MemoryMappedID = Identifier + "Map";
+            m_InstanceID = Identifier + "Map";
 
             String Scope = "Local";
 
-            String SemaphoreID = Scope + "\\" + m_MemoryMappedID + System.Environment.UserName;
+            String SemaphoreID = Scope + "\\" + m_InstanceID + System.Environment.UserName;
 
             //First thing, check to see if another instance is already running
             Boolean SemaphoreAlreadyExists = true;
@@ -718,7 +718,7 @@ namespace IxroLix
                 // Initial count 0, maximum 1. It is never waited on; its existence alone marks a
                 // running instance. The handle is kept open until Dispose, after which Windows
                 // removes the name once no process holds it.
-                SingleInstanceSemaphore = new Semaphore(0, 1, SemaphoreID);
+                SingleInstanceSemaphore = new Semaphore(0, MAX_SESSION_INSTANCES, SemaphoreID);
             }
 
             if (SemaphoreAlreadyExists)
@@ -805,11 +805,11 @@ namespace IxroLix
         /// </summary>
         private void ChangeControlPanelType(string controlPanelType)
         {
-            bool vis = false;
+            bool wasVisible = false;
 
             if (_ControlPanel != null)
             {
-                vis = _ControlPanel.Visible;
+                wasVisible = _ControlPanel.Visible;
                 _ControlPanel.Close();
             }
 
@@ -820,7 +820,7 @@ namespace IxroLix
             SystemConfiguration.Instance.VELDANIAConfiguration.Save();
             SetControlPanelMenuChecked(SystemConfiguration.Instance.VELDANIAConfiguration.ControlPanelType, true);
 
-            if (vis)
+            if (wasVisible)
                 ShowControlPanel();
         }
 
@@ -952,7 +952,7 @@ namespace IxroLix
             }
         }
 
-        private static string GetApplicationInstanceID(Assembly Entry)
+        private static string GetApplicationInstanceID(Assembly CallingAssembly)
         {
             //Workout the stuff to create the neaningful name
 
@@ -963,15 +963,15 @@ namespace IxroLix
             // them.
             Permissions.Assert();
 
-            Guid AppGuid = new Guid(((GuidAttribute)Attribute.GetCustomAttribute(Entry, typeof(GuidAttribute))).Value);
+            Guid AppGuid = new Guid(((GuidAttribute)Attribute.GetCustomAttribute(CallingAssembly, typeof(GuidAttribute))).Value);
 
             // Version.ToString() always has at least major and minor parts, so indexes 0 and 1
             // exist.
-            String[] Version = Entry.GetName().Version.ToString().Split('.');
+            String[] VersionParts = CallingAssembly.GetName().Version.ToString().Split('.');
 
             PermissionSet.RevertAssert();
 
-            return AppGuid.ToString() + Version[0] + "." + Version[1];
+            return AppGuid.ToString() + VersionParts[0] + "." + VersionParts[1];
         }
 
 
@@ -988,8 +988,8 @@ namespace IxroLix
             {
                 if (disposing)
                 {
-                    if (_RetryConnection != null)
-                        _RetryConnection.Dispose();
+                    if (_RetryConnectionMenuItem != null)
+                        _RetryConnectionMenuItem.Dispose();
 
                     if (_AboutMenuItem != null)
                         _AboutMenuItem.Dispose();

@@ -138,26 +138,28 @@ namespace IxroLix.UI.ControlPanels.Style1
             meterForwardPower.MaxValue = 700;
             meterForwardPower.NumberOfSegments = 54;
             meterForwardPower.RedLevel = 46;
-            {VELDANIAMeter.TickMark[] TickMarks = new VELDANIAMeter.TickMark[6];
-            {VELDANIAMeter.TickMark t = new VELDANIAMeter.TickMark();t.HideLowerTick=false;t.HideUpperTick=false;t.Location=0;t.ShowLabel=true;TickMarks[0] = t;}
-            {VELDANIAMeter.TickMark t = new VELDANIAMeter.TickMark();t.HideLowerTick=false;t.HideUpperTick=false;t.Location=175;t.ShowLabel=false;TickMarks[1] = t;}
-            {VELDANIAMeter.TickMark t = new VELDANIAMeter.TickMark();t.HideLowerTick=false;t.HideUpperTick=false;t.Location=350;t.ShowLabel=true;TickMarks[2] = t;}
-            {VELDANIAMeter.TickMark t = new VELDANIAMeter.TickMark();t.HideLowerTick=false;t.HideUpperTick=false;t.Location=525;t.ShowLabel=false;TickMarks[3] = t;}
-            {VELDANIAMeter.TickMark t = new VELDANIAMeter.TickMark();t.HideLowerTick=true;t.HideUpperTick=true;t.Location=600;t.ShowLabel=true;TickMarks[4] = t;}
-            {VELDANIAMeter.TickMark t = new VELDANIAMeter.TickMark();t.HideLowerTick=true;t.HideUpperTick=true;t.Location=700;t.ShowLabel=true;TickMarks[5] = t;}
-            meterForwardPower.TickMarks = TickMarks;}
+            meterForwardPower.TickMarks = new VELDANIAMeter.TickMark[]
+            {
+                new VELDANIAMeter.TickMark() { Location = 0, ShowLabel = true, HideLowerTick = false, HideUpperTick = false },
+                new VELDANIAMeter.TickMark() { Location = 175, ShowLabel = false, HideLowerTick = false, HideUpperTick = false },
+                new VELDANIAMeter.TickMark() { Location = 350, ShowLabel = true, HideLowerTick = false, HideUpperTick = false },
+                new VELDANIAMeter.TickMark() { Location = 525, ShowLabel = false, HideLowerTick = false, HideUpperTick = false },
+                new VELDANIAMeter.TickMark() { Location = 600, ShowLabel = true, HideLowerTick = true, HideUpperTick = true },
+                new VELDANIAMeter.TickMark() { Location = 700, ShowLabel = true, HideLowerTick = true, HideUpperTick = true },
+            };
 
             //Reflected Power
             meterReflectedPower.MinValue = 0;
             meterReflectedPower.MaxValue = 150;
             meterReflectedPower.NumberOfSegments = 25;
             meterReflectedPower.RedLevel = 19;
-            {VELDANIAMeter.TickMark[] TickMarks = new VELDANIAMeter.TickMark[4];
-            {VELDANIAMeter.TickMark t = new VELDANIAMeter.TickMark();t.HideLowerTick=false;t.HideUpperTick=false;t.Location=0;t.ShowLabel=true;TickMarks[0] = t;}
-            {VELDANIAMeter.TickMark t = new VELDANIAMeter.TickMark();t.HideLowerTick=false;t.HideUpperTick=false;t.Location=75;t.ShowLabel=false;TickMarks[1] = t;}
-            {VELDANIAMeter.TickMark t = new VELDANIAMeter.TickMark();t.HideLowerTick=true;t.HideUpperTick=true;t.Location=116;t.ShowLabel=false;TickMarks[2] = t;}
-            {VELDANIAMeter.TickMark t = new VELDANIAMeter.TickMark();t.HideLowerTick=true;t.HideUpperTick=true;t.Location=150;t.ShowLabel=true;TickMarks[3] = t;}
-            meterReflectedPower.TickMarks = TickMarks;}
+            meterReflectedPower.TickMarks = new VELDANIAMeter.TickMark[]
+            {
+                new VELDANIAMeter.TickMark() { Location = 0, ShowLabel = true, HideLowerTick = false, HideUpperTick = false },
+                new VELDANIAMeter.TickMark() { Location = 75, ShowLabel = false, HideLowerTick = false, HideUpperTick = false },
+                new VELDANIAMeter.TickMark() { Location = 116, ShowLabel = false, HideLowerTick = true, HideUpperTick = true },
+                new VELDANIAMeter.TickMark() { Location = 150, ShowLabel = true, HideLowerTick = true, HideUpperTick = true },
+            };
 
             //PA Temperature
             meterPATemp.NumberOfSegments = 25;
@@ -165,12 +167,13 @@ namespace IxroLix.UI.ControlPanels.Style1
             meterPATemp.MinValue = 0;
             meterPATemp.MaxValue = 100;
             meterPATemp.RedLevel = 19;
-            {VELDANIAMeter.TickMark[] TickMarks = new VELDANIAMeter.TickMark[4];
-            {VELDANIAMeter.TickMark t = new VELDANIAMeter.TickMark();t.HideLowerTick=false;t.HideUpperTick=false;t.Location=0;t.ShowLabel=true;TickMarks[0] = t;}
-            {VELDANIAMeter.TickMark t = new VELDANIAMeter.TickMark();t.HideLowerTick=false;t.HideUpperTick=false;t.Location=50;t.ShowLabel=false;TickMarks[1] = t;}
-            {VELDANIAMeter.TickMark t = new VELDANIAMeter.TickMark();t.HideLowerTick=true;t.HideUpperTick=true;t.Location=77;t.ShowLabel=false;TickMarks[2] = t;}
-            {VELDANIAMeter.TickMark t = new VELDANIAMeter.TickMark();t.HideLowerTick=true;t.HideUpperTick=true;t.Location=100;t.ShowLabel=true;TickMarks[3] = t;}
-            meterPATemp.TickMarks = TickMarks;}
+            meterPATemp.TickMarks = new VELDANIAMeter.TickMark[]
+            {
+                new VELDANIAMeter.TickMark() { Location = 0, ShowLabel = true, HideLowerTick = false, HideUpperTick = false },
+                new VELDANIAMeter.TickMark() { Location = 50, ShowLabel = false, HideLowerTick = false, HideUpperTick = false },
+                new VELDANIAMeter.TickMark() { Location = 77, ShowLabel = false, HideLowerTick = true, HideUpperTick = true },
+                new VELDANIAMeter.TickMark() { Location = 100, ShowLabel = true, HideLowerTick = true, HideUpperTick = true },
+            };
         }
         private void DisplaySetupVELDANIA1200S()
         {
@@ -181,13 +184,14 @@ namespace IxroLix.UI.ControlPanels.Style1
             meterForwardPower.MaxValue = 1200;
             meterForwardPower.NumberOfSegments = 54;
             meterForwardPower.RedLevel = 46;
-            {VELDANIAMeter.TickMark[] TickMarks = new VELDANIAMeter.TickMark[5];
-            {VELDANIAMeter.TickMark t = new VELDANIAMeter.TickMark();t.HideLowerTick=false;t.HideUpperTick=false;t.Location=0;t.ShowLabel=true;TickMarks[0] = t;}
-            {VELDANIAMeter.TickMark t = new VELDANIAMeter.TickMark();t.HideLowerTick=false;t.HideUpperTick=false;t.Location=300;t.ShowLabel=false;TickMarks[1] = t;}
-            {VELDANIAMeter.TickMark t = new VELDANIAMeter.TickMark();t.HideLowerTick=false;t.HideUpperTick=false;t.Location=600;t.ShowLabel=true;TickMarks[2] = t;}
-            {VELDANIAMeter.TickMark t = new VELDANIAMeter.TickMark();t.HideLowerTick=false;t.HideUpperTick=false;t.Location=1000;t.ShowLabel=true;TickMarks[3] = t;}
-            {VELDANIAMeter.TickMark t = new VELDANIAMeter.TickMark();t.HideLowerTick=true;t.HideUpperTick=true;t.Location=1200;t.ShowLabel=true;TickMarks[4] = t;}
-            meterForwardPower.TickMarks = TickMarks;}
+            meterForwardPower.TickMarks = new VELDANIAMeter.TickMark[]
+            {
+                new VELDANIAMeter.TickMark() { Location = 0, ShowLabel = true, HideLowerTick = false, HideUpperTick = false },
+                new VELDANIAMeter.TickMark() { Location = 300, ShowLabel = false, HideLowerTick = false, HideUpperTick = false },
+                new VELDANIAMeter.TickMark() { Location = 600, ShowLabel = true, HideLowerTick = false, HideUpperTick = false },
+                new VELDANIAMeter.TickMark() { Location = 1000, ShowLabel = true, HideLowerTick = false, HideUpperTick = false },
+                new VELDANIAMeter.TickMark() { Location = 1200, ShowLabel = true, HideLowerTick = true, HideUpperTick = true },
+            };
 
             //Reflected Power
             meterReflectedPower.MinValue = 0;
@@ -195,11 +199,12 @@ namespace IxroLix.UI.ControlPanels.Style1
             meterReflectedPower.MaxValue = 250;
             meterReflectedPower.NumberOfSegments = 25;
             meterReflectedPower.RedLevel = 19;
-            {VELDANIAMeter.TickMark[] TickMarks = new VELDANIAMeter.TickMark[3];
-            {VELDANIAMeter.TickMark t = new VELDANIAMeter.TickMark();t.HideLowerTick=false;t.HideUpperTick=false;t.Location=0;t.ShowLabel=true;TickMarks[0] = t;}
-            {VELDANIAMeter.TickMark t = new VELDANIAMeter.TickMark();t.HideLowerTick=false;t.HideUpperTick=false;t.Location=125;t.ShowLabel=false;TickMarks[1] = t;}
-            {VELDANIAMeter.TickMark t = new VELDANIAMeter.TickMark();t.HideLowerTick=true;t.HideUpperTick=true;t.Location=250;t.ShowLabel=true;TickMarks[2] = t;}
-            meterReflectedPower.TickMarks = TickMarks;}
+            meterReflectedPower.TickMarks = new VELDANIAMeter.TickMark[]
+            {
+                new VELDANIAMeter.TickMark() { Location = 0, ShowLabel = true, HideLowerTick = false, HideUpperTick = false },
+                new VELDANIAMeter.TickMark() { Location = 125, ShowLabel = false, HideLowerTick = false, HideUpperTick = false },
+                new VELDANIAMeter.TickMark() { Location = 250, ShowLabel = true, HideLowerTick = true, HideUpperTick = true },
+            };
 
             //PA Temperature
             meterPATemp.NumberOfSegments = 25;
@@ -207,12 +212,13 @@ namespace IxroLix.UI.ControlPanels.Style1
             meterPATemp.MinValue = 0;
             meterPATemp.MaxValue = 100;
             meterPATemp.RedLevel = 19;
-            {VELDANIAMeter.TickMark[] TickMarks = new VELDANIAMeter.TickMark[4];
-            {VELDANIAMeter.TickMark t = new VELDANIAMeter.TickMark();t.HideLowerTick=false;t.HideUpperTick=false;t.Location=0;t.ShowLabel=true;TickMarks[0] = t;}
-            {VELDANIAMeter.TickMark t = new VELDANIAMeter.TickMark();t.HideLowerTick=false;t.HideUpperTick=false;t.Location=50;t.ShowLabel=false;TickMarks[1] = t;}
-            {VELDANIAMeter.TickMark t = new VELDANIAMeter.TickMark();t.HideLowerTick=true;t.HideUpperTick=true;t.Location=77;t.ShowLabel=false;TickMarks[2] = t;}
-            {VELDANIAMeter.TickMark t = new VELDANIAMeter.TickMark();t.HideLowerTick=true;t.HideUpperTick=true;t.Location=100;t.ShowLabel=true;TickMarks[3] = t;}
-            meterPATemp.TickMarks = TickMarks;}
+            meterPATemp.TickMarks = new VELDANIAMeter.TickMark[]
+            {
+                new VELDANIAMeter.TickMark() { Location = 0, ShowLabel = true, HideLowerTick = false, HideUpperTick = false },
+                new VELDANIAMeter.TickMark() { Location = 50, ShowLabel = false, HideLowerTick = false, HideUpperTick = false },
+                new VELDANIAMeter.TickMark() { Location = 77, ShowLabel = false, HideLowerTick = true, HideUpperTick = true },
+                new VELDANIAMeter.TickMark() { Location = 100, ShowLabel = true, HideLowerTick = true, HideUpperTick = true },
+            };
         }
 
         private void ControlPanel_Style1_FormClosed(object sender, FormClosedEventArgs e)
@@ -338,8 +344,8 @@ namespace IxroLix.UI.ControlPanels.Style1
             meterPATemp.Value = (float)Math.Round(Status.PAM1_Temp_DegC, 0);
             // Millivolts to volts with one decimal, for example 4968 mV becomes "5.0 V".
             lblVCC5.Text = (Math.Round(Status.VCC5_mV / 1000.0f, 1)).ToString("0.0") + " V";
-            // The cast selects the double overload of Math.Round, giving whole volts.
-            lblVCC26.Text = Math.Round((double)Status.VCC26_V, 0).ToString() + " V";
+            // Rounded to whole volts.
+            lblVCC26.Text = Math.Round(Status.VCC26_V, 0).ToString() + " V";
             TimeSpan ts = TimeSpan.FromSeconds(Status.SystemClock);
             // Seconds are split into days, hours, minutes and seconds. For example, 93784 becomes
             // "1d 2h 3m 4s". Days are unbounded and hours stay below 24.

@@ -115,26 +115,30 @@ namespace IxroLix.UI.ControlPanels.Style2
     		// Each of the 54 segments spans about 13 W (700 / 54), so segment 46 starts near 596
     		// W, close to the 600 tick.
     		meterForwardPower.RedLevel = 46;
-    		VELDANIAMeter.TickMark tickMark0 = new VELDANIAMeter.TickMark() { Location = 0, ShowLabel = true, HideLowerTick = false, HideUpperTick = false };
-    		VELDANIAMeter.TickMark tickMark1 = new VELDANIAMeter.TickMark() { Location = 175, ShowLabel = false, HideLowerTick = false, HideUpperTick = false };
-    		VELDANIAMeter.TickMark tickMark2 = new VELDANIAMeter.TickMark() { Location = 350, ShowLabel = true, HideLowerTick = false, HideUpperTick = false };
-    		VELDANIAMeter.TickMark tickMark3 = new VELDANIAMeter.TickMark() { Location = 525, ShowLabel = false, HideLowerTick = false, HideUpperTick = false };
-    		VELDANIAMeter.TickMark tickMark4 = new VELDANIAMeter.TickMark() { Location = 600, ShowLabel = true, HideLowerTick = true, HideUpperTick = true };
-    		VELDANIAMeter.TickMark tickMark5 = new VELDANIAMeter.TickMark() { Location = 700, ShowLabel = true, HideLowerTick = true, HideUpperTick = true };
-    		meterForwardPower.TickMarks = new VELDANIAMeter.TickMark[] { tickMark0, tickMark1, tickMark2, tickMark3, tickMark4, tickMark5 };
+    		meterForwardPower.TickMarks = new VELDANIAMeter.TickMark[]
+    		{
+    			new VELDANIAMeter.TickMark() { Location = 0, ShowLabel = true, HideLowerTick = false, HideUpperTick = false },
+    			new VELDANIAMeter.TickMark() { Location = 175, ShowLabel = false, HideLowerTick = false, HideUpperTick = false },
+    			new VELDANIAMeter.TickMark() { Location = 350, ShowLabel = true, HideLowerTick = false, HideUpperTick = false },
+    			new VELDANIAMeter.TickMark() { Location = 525, ShowLabel = false, HideLowerTick = false, HideUpperTick = false },
+    			new VELDANIAMeter.TickMark() { Location = 600, ShowLabel = true, HideLowerTick = true, HideUpperTick = true },
+    			new VELDANIAMeter.TickMark() { Location = 700, ShowLabel = true, HideLowerTick = true, HideUpperTick = true },
+    		};
 
     		// Reflected power 0-150
     		meterReflectedPower.MinValue = 0;
     		meterReflectedPower.MaxValue = 150;
     		meterReflectedPower.NumberOfSegments = 25;
     		meterReflectedPower.RedLevel = 19;
-    		VELDANIAMeter.TickMark tickMark10 = new VELDANIAMeter.TickMark() { Location = 0, ShowLabel = true, HideLowerTick = false, HideUpperTick = false };
-    		VELDANIAMeter.TickMark tickMark11 = new VELDANIAMeter.TickMark() { Location = 75, ShowLabel = false, HideLowerTick = false, HideUpperTick = false };
-    		// With 25 segments over 150 W, each spans 6 W, so segment 19 starts at 114 W. This
-    		// hidden tick at 116 sits just above it.
-    		VELDANIAMeter.TickMark tickMark12 = new VELDANIAMeter.TickMark() { Location = 116, ShowLabel = false, HideLowerTick = true, HideUpperTick = true };
-    		VELDANIAMeter.TickMark tickMark13 = new VELDANIAMeter.TickMark() { Location = 150, ShowLabel = true, HideLowerTick = true, HideUpperTick = true };
-    		meterReflectedPower.TickMarks = new VELDANIAMeter.TickMark[] { tickMark10, tickMark11, tickMark12, tickMark13};
+    		meterReflectedPower.TickMarks = new VELDANIAMeter.TickMark[]
+    		{
+    			new VELDANIAMeter.TickMark() { Location = 0, ShowLabel = true, HideLowerTick = false, HideUpperTick = false },
+    			new VELDANIAMeter.TickMark() { Location = 75, ShowLabel = false, HideLowerTick = false, HideUpperTick = false },
+    			// With 25 segments over 150 W, each spans 6 W, so segment 19 starts at 114 W. This
+    			// hidden tick at 116 sits just above it.
+    			new VELDANIAMeter.TickMark() { Location = 116, ShowLabel = false, HideLowerTick = true, HideUpperTick = true },
+    			new VELDANIAMeter.TickMark() { Location = 150, ShowLabel = true, HideLowerTick = true, HideUpperTick = true },
+    		};
     		
     		// PA Temperature 0-100
     		meterPATemp.NumberOfSegments = 25;
@@ -142,13 +146,15 @@ namespace IxroLix.UI.ControlPanels.Style2
     		meterPATemp.MinValue = 0;
     		meterPATemp.MaxValue = 100;
     		meterPATemp.RedLevel = 19;
-    		VELDANIAMeter.TickMark tickMark20 = new VELDANIAMeter.TickMark() { Location = 0, ShowLabel = true, HideLowerTick = false, HideUpperTick = false };
-    		VELDANIAMeter.TickMark tickMark21 = new VELDANIAMeter.TickMark() { Location = 50, ShowLabel = false, HideLowerTick = false, HideUpperTick = false };
-    		// With 25 segments over 100 °C, each spans 4 °C, so segment 19 starts at 76 °C, next
-    		// to the hidden tick at 77.
-    		VELDANIAMeter.TickMark tickMark22 = new VELDANIAMeter.TickMark() { Location = 77, ShowLabel = false, HideLowerTick = true, HideUpperTick = true };
-    		VELDANIAMeter.TickMark tickMark23 = new VELDANIAMeter.TickMark() { Location = 100, ShowLabel = true, HideLowerTick = true, HideUpperTick = true };
-    		meterPATemp.TickMarks = new VELDANIAMeter.TickMark[] { tickMark20, tickMark21, tickMark22, tickMark23};
+    		meterPATemp.TickMarks = new VELDANIAMeter.TickMark[]
+    		{
+    			new VELDANIAMeter.TickMark() { Location = 0, ShowLabel = true, HideLowerTick = false, HideUpperTick = false },
+    			new VELDANIAMeter.TickMark() { Location = 50, ShowLabel = false, HideLowerTick = false, HideUpperTick = false },
+    			// With 25 segments over 100 °C, each spans 4 °C, so segment 19 starts at 76 °C, next
+    			// to the hidden tick at 77.
+    			new VELDANIAMeter.TickMark() { Location = 77, ShowLabel = false, HideLowerTick = true, HideUpperTick = true },
+    			new VELDANIAMeter.TickMark() { Location = 100, ShowLabel = true, HideLowerTick = true, HideUpperTick = true },
+    		};
     	}
     	
     	void DisplaySetupVELDANIA1200S()
@@ -160,12 +166,14 @@ namespace IxroLix.UI.ControlPanels.Style2
     		// At 1200 / 54, about 22.2 W per segment, segment 46 starts near 1022 W, just past the
     		// 1000 tick.
     		meterForwardPower.RedLevel = 46;
-    		VELDANIAMeter.TickMark tickMark0 = new VELDANIAMeter.TickMark() { Location = 0, ShowLabel = true, HideLowerTick = false, HideUpperTick = false };
-    		VELDANIAMeter.TickMark tickMark1 = new VELDANIAMeter.TickMark() { Location = 300, ShowLabel = false, HideLowerTick = false, HideUpperTick = false };
-    		VELDANIAMeter.TickMark tickMark2 = new VELDANIAMeter.TickMark() { Location = 600, ShowLabel = true, HideLowerTick = false, HideUpperTick = false };
-    		VELDANIAMeter.TickMark tickMark3 = new VELDANIAMeter.TickMark() { Location = 1000, ShowLabel = true, HideLowerTick = false, HideUpperTick = false };
-    		VELDANIAMeter.TickMark tickMark4 = new VELDANIAMeter.TickMark() { Location = 1200, ShowLabel = true, HideLowerTick = true, HideUpperTick = true };
-    		meterForwardPower.TickMarks = new VELDANIAMeter.TickMark[] { tickMark0, tickMark1, tickMark2, tickMark3, tickMark4 };
+    		meterForwardPower.TickMarks = new VELDANIAMeter.TickMark[]
+    		{
+    			new VELDANIAMeter.TickMark() { Location = 0, ShowLabel = true, HideLowerTick = false, HideUpperTick = false },
+    			new VELDANIAMeter.TickMark() { Location = 300, ShowLabel = false, HideLowerTick = false, HideUpperTick = false },
+    			new VELDANIAMeter.TickMark() { Location = 600, ShowLabel = true, HideLowerTick = false, HideUpperTick = false },
+    			new VELDANIAMeter.TickMark() { Location = 1000, ShowLabel = true, HideLowerTick = false, HideUpperTick = false },
+    			new VELDANIAMeter.TickMark() { Location = 1200, ShowLabel = true, HideLowerTick = true, HideUpperTick = true },
+    		};
 
     		// Reflected power 0-250
     		meterReflectedPower.MinValue = 0;
@@ -173,10 +181,12 @@ namespace IxroLix.UI.ControlPanels.Style2
     		meterReflectedPower.NumberOfSegments = 25;
     		// With 25 segments over 250 W, each spans 10 W, so segment 19 starts at 190 W.
     		meterReflectedPower.RedLevel = 19;
-    		VELDANIAMeter.TickMark tickMark10 = new VELDANIAMeter.TickMark() { Location = 0, ShowLabel = true, HideLowerTick = false, HideUpperTick = false };
-    		VELDANIAMeter.TickMark tickMark11 = new VELDANIAMeter.TickMark() { Location = 125, ShowLabel = false, HideLowerTick = false, HideUpperTick = false };
-    		VELDANIAMeter.TickMark tickMark12 = new VELDANIAMeter.TickMark() { Location = 250, ShowLabel = true, HideLowerTick = true, HideUpperTick = true };
-    		meterReflectedPower.TickMarks = new VELDANIAMeter.TickMark[] { tickMark10, tickMark11, tickMark12};
+    		meterReflectedPower.TickMarks = new VELDANIAMeter.TickMark[]
+    		{
+    			new VELDANIAMeter.TickMark() { Location = 0, ShowLabel = true, HideLowerTick = false, HideUpperTick = false },
+    			new VELDANIAMeter.TickMark() { Location = 125, ShowLabel = false, HideLowerTick = false, HideUpperTick = false },
+    			new VELDANIAMeter.TickMark() { Location = 250, ShowLabel = true, HideLowerTick = true, HideUpperTick = true },
+    		};
     		
     		// PA Temperature 0-100
     		meterPATemp.NumberOfSegments = 25;
@@ -184,11 +194,13 @@ namespace IxroLix.UI.ControlPanels.Style2
     		meterPATemp.MinValue = 0;
     		meterPATemp.MaxValue = 100;
     		meterPATemp.RedLevel = 19;
-    		VELDANIAMeter.TickMark tickMark20 = new VELDANIAMeter.TickMark() { Location = 0, ShowLabel = true, HideLowerTick = false, HideUpperTick = false };
-    		VELDANIAMeter.TickMark tickMark21 = new VELDANIAMeter.TickMark() { Location = 50, ShowLabel = false, HideLowerTick = false, HideUpperTick = false };
-    		VELDANIAMeter.TickMark tickMark22 = new VELDANIAMeter.TickMark() { Location = 77, ShowLabel = false, HideLowerTick = true, HideUpperTick = true };
-    		VELDANIAMeter.TickMark tickMark23 = new VELDANIAMeter.TickMark() { Location = 100, ShowLabel = true, HideLowerTick = true, HideUpperTick = true };
-    		meterPATemp.TickMarks = new VELDANIAMeter.TickMark[] { tickMark20, tickMark21, tickMark22, tickMark23};
+    		meterPATemp.TickMarks = new VELDANIAMeter.TickMark[]
+    		{
+    			new VELDANIAMeter.TickMark() { Location = 0, ShowLabel = true, HideLowerTick = false, HideUpperTick = false },
+    			new VELDANIAMeter.TickMark() { Location = 50, ShowLabel = false, HideLowerTick = false, HideUpperTick = false },
+    			new VELDANIAMeter.TickMark() { Location = 77, ShowLabel = false, HideLowerTick = true, HideUpperTick = true },
+    			new VELDANIAMeter.TickMark() { Location = 100, ShowLabel = true, HideLowerTick = true, HideUpperTick = true },
+    		};
     	}
     	
         void ControlPanel_Style2_FormClosed(object sender, FormClosedEventArgs e)
