@@ -29,7 +29,7 @@ namespace VELDANIA.Terminal.Communicator
 		/// Volatile because timer callbacks and the port thread both read these.
 		/// </summary>
 		private volatile bool _Aborting;
-		private volatile bool _Transfering;
+		private volatile bool _Transferring;
 
 		private int _StreamLength;
 
@@ -49,7 +49,7 @@ namespace VELDANIA.Terminal.Communicator
 
 
 		/// <summary>
-		/// The file is opened before _Transfering is set, so no message can be written to a null
+		/// The file is opened before _Transferring is set, so no message can be written to a null
 		/// stream. Create truncates, so a longer old file does not keep its tail.
 		/// </summary>
 		public override void Start()
@@ -57,7 +57,7 @@ namespace VELDANIA.Terminal.Communicator
 			base.Start();
 
 			this._Stream = File.Create(this.Filename);
-			this._Transfering = true;
+			this._Transferring = true;
 			this._SendStartStream();
 			
 		}
@@ -109,7 +109,7 @@ namespace VELDANIA.Terminal.Communicator
 		
 		public override void ProcessMessage(Message msg)
 		{
-			if (!this._Transfering)
+			if (!this._Transferring)
 				return;			
 
 
@@ -201,7 +201,7 @@ namespace VELDANIA.Terminal.Communicator
 			 * so we do not try and pass data to the stream following the capture of the
 			 * last byte.
 			 */
-			this._Transfering = false;
+			this._Transferring = false;
 
 			try
 			{
@@ -254,7 +254,7 @@ namespace VELDANIA.Terminal.Communicator
 			 * be the command we just dropped.
 			 */
 
-			if (!this._Transfering)
+			if (!this._Transferring)
 				return false;
 
 			// Is the 'Again' timer already running? If so, keep waiting

@@ -20,7 +20,7 @@ namespace VELDANIA.Terminal.Communicator {
 
         public string Filename { get; set; }
 
-        private volatile bool _Transfering;
+        private volatile bool _Transferring;
 
         /// <summary>
         /// One-shot 1 s timer; after a malformed packet it lets the line drain before asking for a
@@ -39,7 +39,7 @@ namespace VELDANIA.Terminal.Communicator {
 
         public override void Start() {
             base.Start();
-            _Transfering = true;
+            _Transferring = true;
             // Opened before BeginSend so the first BL_OK can already read the first page.
             _Stream = File.OpenRead(this.Filename);
             _SendStartStream();
@@ -47,7 +47,7 @@ namespace VELDANIA.Terminal.Communicator {
         }
 
         public override void Abort() {
-            _Transfering = false;
+            _Transferring = false;
             // The abort goes out as TP_Error before the base abort runs.
             _SendAbortMessage();
             base.Abort();
@@ -58,7 +58,7 @@ namespace VELDANIA.Terminal.Communicator {
         }
 
         public override void Stop(BinaryStreamEventType t) {
-            _Transfering = false;
+            _Transferring = false;
             _StopCommandTimeoutTimer();
             _AgainTimer.Stop();
             _CloseStream();
@@ -125,7 +125,7 @@ namespace VELDANIA.Terminal.Communicator {
 
 
         public override void ProcessMessage(Message msg) {
-            if (!_Transfering) {
+            if (!_Transferring) {
                 return;
             }
 
@@ -201,7 +201,7 @@ namespace VELDANIA.Terminal.Communicator {
         }
 
         public override bool ProcessUnformattedData(byte[] ar) {
-            if (!_Transfering) {
+            if (!_Transferring) {
                 return false;
             }
             // Further garbage while the drain timer runs is swallowed without restarting it.
